@@ -1,0 +1,10 @@
+/// <summary>
+/// Corner of the screen used for anchoring.
+/// </summary>
+public enum Position
+{
+    LeftTop,
+    RightTop,
+    LeftBottom,
+    RightBottom,
+}

@@ -1,0 +1,13 @@
+namespace reading.Scripts.Models.MagicForest
+{
+    /// <summary>
+    /// Pot colour in the magic forest game.
+    /// </summary>
+    public enum PotType
+    {
+        Yellow,
+        Pink,
+        Blue,
+        Brown,
+    }
+}
