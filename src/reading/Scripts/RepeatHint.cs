@@ -14,12 +14,15 @@ namespace reading.Scripts
         private Func<TimeSpan> _actionWithLength;
         private DispatcherTimer _dt;
         private readonly int _maxRepeatCount;
+        private readonly int _firstPlayCount;
         private int _currentRepeatCount;
 
 
         /// <param name="actionWithLength">In this method are responsibility to start play hint sound. Return length only. without wait.</param>
-        public RepeatHint(GameObject parentGo, TimeSpan firstInterval, TimeSpan regularInterval, int maxRepeatCount, Func<TimeSpan> actionWithLength)
+        /// <param name="firstPlayCount">How many hints wait firstInterval; the later ones wait regularInterval.</param>
+        public RepeatHint(GameObject parentGo, TimeSpan firstInterval, TimeSpan regularInterval, int maxRepeatCount, Func<TimeSpan> actionWithLength, int firstPlayCount = 1)
         {
+            _firstPlayCount = firstPlayCount;
             _firstInterval = firstInterval;
             _regularInterval = regularInterval;
             _maxRepeatCount = maxRepeatCount;
@@ -45,7 +48,7 @@ namespace reading.Scripts
 
                 // The next wait counts from the start of the clip, so adding its length keeps the
                 // pause after it ends; 2 s regular plus a 3 s clip gives 5 s.
-                _dt.Interval = _regularInterval + _actionWithLength();
+                _dt.Interval = (_currentRepeatCount < _firstPlayCount ? _firstInterval : _regularInterval) + _actionWithLength();
                 _dt.Begin();
             };
         }

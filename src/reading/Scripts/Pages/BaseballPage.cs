@@ -1,5 +1,4 @@
 using System;
-using Assets.CyneTec.Extensions;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.Timer;
 using reading.Scripts.Models.Baseball;
@@ -186,7 +185,7 @@ namespace reading.Scripts.Pages
 				// Finishing a reward round makes the next visit start fresh, with the walk-in,
 				// intro and a new word.
 				_playNewRoundOnEnter = true;
-				Application.MediaPlayer.PlaySound("act4/act4_intro_finish_round", ShowAchievement());
+				Application.MediaPlayer.PlaySound("act4/act4_intro_finish_round", () => ShowAchievement());
 			}
 			else
 			{

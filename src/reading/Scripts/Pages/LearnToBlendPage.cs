@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.CyneTec.Unity3D.Other;
 using Assets.CyneTec.Unity3D.ProgressTools;
 using Assets.CyneTec.Unity3D.Timer;
 using reading.Scripts.Models;
 using reading.Scripts.Models.LearnToBlend;
 using UnityEngine;
-using reading.Scripts.Models.ChooseTerminalOrInitial;
 
 namespace reading.Scripts.Pages
 {

@@ -5,7 +5,6 @@ using Assets.CyneTec.Unity3D;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.MoreGames;
 using Assets.CyneTec.Unity3D.NativePlugins;
-using Assets.CyneTec.Unity3D.NGUI.Helpers;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.Pages;
 using Assets.CyneTec.Unity3D.Popup;

@@ -8,7 +8,6 @@ using Assets.CyneTec.Unity3D.Timer;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using UnityEngine;
-using reading.Scripts.Models.Activities.MakeWords;
 using reading.Scripts.Models.MakeWords;
 using reading.Scripts.Models.Rewards;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.Application;
-using Assets.CyneTec.Unity3D.NGUI.Helpers;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.ProgressTools;
 using Assets.CyneTec.Unity3D.Timer;

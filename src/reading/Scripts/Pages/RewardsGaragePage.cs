@@ -9,7 +9,6 @@ using Assets.CyneTec.Unity3D.Input;
 using Assets.CyneTec.Unity3D.NGUI.Input;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.Popup;
-using Assets.CyneTec.Unity3D.NGUI.Timer;
 using Assets.CyneTec.Unity3D.Timer;
 using reading.Scripts.Models.Rewards;
 using UnityEngine;
@@ -156,15 +155,15 @@ namespace reading.Scripts.Pages
             // Removes every page between the first and the last, walking backward so that earlier
             // indices stay valid. With five pages, indices 3, 2 and 1 go, leaving the first page
             // and the current one.
-            for (var i = EntryPointBase.NavigationController.Pages.Count - 2; i >= 1; i--)
+            for (var i = Assets.CyneTec.Unity3D.Pages.NavigationControllerBase.Pages.Count - 2; i >= 1; i--)
             {
-                EntryPointBase.NavigationController.Pages.RemoveAt(i);
+                Assets.CyneTec.Unity3D.Pages.NavigationControllerBase.Pages.RemoveAt(i);
             }
 
             // After the removals the current page is the last one kept, so the index must point at
             // it again or later back navigation would use a stale position.
-            EntryPointBase.NavigationController.CurrentPageIndex =
-                EntryPointBase.NavigationController.Pages.Count - 1;
+            Assets.CyneTec.Unity3D.Pages.NavigationControllerBase.CurrentPageIndex =
+                Assets.CyneTec.Unity3D.Pages.NavigationControllerBase.Pages.Count - 1;
         }
 
         void ShowResetButtonIfNeed(bool show)
@@ -455,7 +454,7 @@ namespace reading.Scripts.Pages
         {
             foreach (var toy in Toys)
             {
-                toy.DisappearAnimating();
+                toy.DisappearAnimating(null);
             }
         }
         void CancelAllAnimations()

@@ -2,6 +2,7 @@ using System;
 using Assets.CyneTec.Unity3D;
 using Assets.CyneTec.Unity3D.Application;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
+using Assets.CyneTec.Unity3D.Pages;
 using reading.Scripts.Models.Rewards;
 using UnityEngine;
 
@@ -62,7 +63,7 @@ namespace reading.Scripts.Pages
         void UpdateView()
         {
             Reward.HideTargetPart();
-            Reward.DrawPieces();
+            Reward.DrawPieces((-1).ToString());
         }
 
         void OnSoundFinished(bool assembled, string addedRewardId)

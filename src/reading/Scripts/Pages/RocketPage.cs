@@ -76,7 +76,7 @@ namespace reading.Scripts.Pages
 					else
 					{
 						if (part != _tutorialPart && _tutorialPart != null)
-							_tutorialPart.ReturnToInitialPosition();
+							_tutorialPart.ReturnToInitialPosition(true);
 						StopAssembleHintHand();
 						Rocket.StopAssembleVoiceInstruction();
 					}
@@ -145,7 +145,7 @@ namespace reading.Scripts.Pages
 			{
 				// A letter sticks only to an empty part whose word forms a listed prefix-suffix
 				// pair with it.
-				if (part.Status == RocketPartStatus.Empty && MatchPrefixSuffix(letter.Letter, part.Word))
+				if (part.Status == RocketPartStatus.ReadyToAttachPrefix && MatchPrefixSuffix(letter.Letter, part.Word))
 				{
 					letter.gameObject.SetActive(false);
 					Rocket.AttachLetterToRocketPart(part, letter.Letter);
@@ -343,8 +343,8 @@ namespace reading.Scripts.Pages
 		{
 			// Hints repeat every 14 s; the first three use the short interval and each shows for 5
 			// s. Any earlier repeater in the field is replaced, not stopped.
-			_repeatLettersHintHand = new RepeatHint(gameObject, timeInterval: TimeSpan.FromSeconds(14),
-				firstIntervalValue: TimeSpan.FromSeconds(8), firstPlayCount: 3, hintAction: () =>
+			_repeatLettersHintHand = new RepeatHint(gameObject, regularInterval: TimeSpan.FromSeconds(14),
+				firstInterval: TimeSpan.FromSeconds(8), firstPlayCount: 3, maxRepeatCount: int.MaxValue, actionWithLength: () =>
 				{
 					InitAndShowLettersHintHand();
 					if (callback != null) callback();
@@ -391,8 +391,8 @@ namespace reading.Scripts.Pages
 
 		private void InitRepeatAssembleHintHand()
 		{
-			_repeatAssembleHintHand = new RepeatHint(gameObject, timeInterval: TimeSpan.FromSeconds(10),
-				firstIntervalValue: TimeSpan.FromSeconds(10), firstPlayCount: 3, hintAction: () =>
+			_repeatAssembleHintHand = new RepeatHint(gameObject, regularInterval: TimeSpan.FromSeconds(10),
+				firstInterval: TimeSpan.FromSeconds(10), firstPlayCount: 3, maxRepeatCount: int.MaxValue, actionWithLength: () =>
 				{
 					InitAndShowAssembleHintHand();
 					return TimeSpan.FromSeconds(4);

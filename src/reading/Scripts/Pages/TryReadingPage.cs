@@ -167,10 +167,10 @@ namespace reading.Scripts.Pages
 			// Here the per-call delay is the repeat interval, and the first three hints are 8 s
 			// apart. The hand taps from a point 40% closer to the origin than the correct corner.
 			_repeatCornerHint = new RepeatHint(gameObject,
-											   timeInterval: firstDelay, 
-											   firstIntervalValue: TimeSpan.FromSeconds(8), 
-											   firstPlayCount: 3,
-											   hintAction: () =>
+											   regularInterval: firstDelay, 
+											   firstInterval: TimeSpan.FromSeconds(8), 
+											   firstPlayCount: 3, maxRepeatCount: int.MaxValue,
+											   actionWithLength: () =>
 												{
 													StopLettersHint();
 													TapHandHint.Init(correctCorner.position - new Vector3(correctCorner.position.x * .4f, correctCorner.position.y * .4f), correctCorner.position, TimeSpan.FromSeconds(1), toFadeOut: false);
@@ -244,10 +244,10 @@ namespace reading.Scripts.Pages
 			Application.MediaPlayer.StopAllSounds();						
             // Touch is blocked on whichever layout is active during the 700 ms fade.
             BlockAllTouches(true);
-            layout.CornersManager.AnimateAlphaCorners(fromAlphaValue: 1,
-                                                          toAlphaValue: 0,
-                                                          animationTime: 700,
-                                                          onComplete: () =>  
+            layout.CornersManager.AnimateAlphaCorners(from: 1,
+                                                          to: 0,
+                                                          durationMsec: 700,
+                                                          onCompleteAction: () =>  
 			   {
 				   BlockAllTouches(false);
 				   if (onComplete != null)

@@ -9,5 +9,6 @@ namespace reading.Scripts.Models.MagicForest
         Pink,
         Blue,
         Brown,
+        Purple,
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using Assets.CyneTec.Unity3D.Application.EntryPointBase;
+using static Assets.CyneTec.Unity3D.Application.EntryPointBase;
 using UnityEngine;
 using NGUI.Scripts.UI;
 

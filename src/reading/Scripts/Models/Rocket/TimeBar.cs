@@ -2,7 +2,6 @@ using System;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.Animations.EasingFunction;
 using Assets.CyneTec.Unity3D.Application;
-using Fenvilor.Scripts.UI.Widgets;
 using reading.Scripts.Models.MakeWords;
 using NGUI.Scripts.Interaction;
 using NGUI.Scripts.UI;

@@ -1,0 +1,95 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using Assets.CyneTec.Unity3D.Pages;
+using UnityEngine;
+
+namespace Example
+{
+    /// <summary>
+    /// The player's input, one line a command, as NGUI would deliver touches:
+    /// tap NAME, drag NAME X Y, drop NAME TARGET, wait SECONDS, show.
+    /// </summary>
+    public static class Host
+    {
+        private const int DragSteps = 10;
+
+        public static void Execute(string line)
+        {
+            var words = line.Split(new[] {' '}, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return;
+            switch (words[0])
+            {
+                case "tap":
+                    var tapped = Touchable(words[1]);
+                    if (tapped == null) return;
+                    tapped.SendMessage("OnPress", true);
+                    tapped.SendMessage("OnPress", false);
+                    tapped.SendMessage("OnClick");
+                    break;
+                case "drag":
+                    Drag(words[1], new Vector3(Number(words[2]), Number(words[3])), null);
+                    break;
+                case "drop":
+                    var target = Scene.Find(words[2]);
+                    if (target == null) Console.WriteLine("No active object named " + words[2]);
+                    else Drag(words[1], target.transform.position, target);
+                    break;
+                case "wait":
+                    Scene.Wait(Number(words[1]));
+                    break;
+                case "show":
+                    Show();
+                    break;
+                default:
+                    Console.WriteLine("Unknown command: " + line);
+                    break;
+            }
+        }
+
+        private static float Number(string text)
+        {
+            return float.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The named active object, if its collider (where it has one) takes touches.</summary>
+        private static GameObject Touchable(string name)
+        {
+            var go = Scene.Find(name);
+            if (go == null) Console.WriteLine("No active object named " + name);
+            else if (go.GetComponent<Collider>() != null && !go.GetComponent<Collider>().enabled)
+            {
+                Console.WriteLine(name + " does not take touches now");
+                return null;
+            }
+            return go;
+        }
+
+        private static void Drag(string name, Vector3 to, GameObject dropTarget)
+        {
+            var dragged = Touchable(name);
+            if (dragged == null) return;
+            dragged.SendMessage("OnPress", true);
+            Time.Step(Scene.FrameSeconds);
+            for (int step = 0; step < DragSteps; step++)
+            {
+                var delta = (to - dragged.transform.position) * (1f / (DragSteps - step));
+                dragged.SendMessage("OnDrag", (Vector2) delta);
+                Time.Step(Scene.FrameSeconds);
+            }
+            if (dropTarget != null) dropTarget.SendMessage("OnDrop", dragged);
+            dragged.SendMessage("OnPress", false);
+            Time.Step(Scene.FrameSeconds);
+        }
+
+        private static void Show()
+        {
+            var page = NavigationControllerBase.Pages.ElementAtOrDefault(NavigationControllerBase.CurrentPageIndex);
+            Console.WriteLine("Page: " + (page == null ? "(none)" : page.name));
+            if (page == null) return;
+            var names = page.gameObject.GetComponentsInChildren<Transform>(false)
+                .Where(t => t != page.transform).Select(t => t.name);
+            Console.WriteLine("Active: " + string.Join(", ", names));
+        }
+    }
+}
