@@ -18,6 +18,19 @@ namespace Assets.CyneTec.Unity3D.Animations
 
         public event EventHandler Completed;
 
+        /// <summary>Plays one animation on a storyboard of its own on the object, then removes it and calls onComplete.</summary>
+        public static void Play(GameObject target, Timeline animation, Action onComplete)
+        {
+            var storyboard = target.AddComponent<Storyboard>();
+            storyboard.Children.Add(animation);
+            storyboard.Completed += (sender, args) =>
+            {
+                Destroy(storyboard);
+                if (onComplete != null) onComplete();
+            };
+            storyboard.Begin();
+        }
+
         public void Begin()
         {
             _elapsed = 0;

@@ -27,14 +27,7 @@ namespace reading.Scripts.Models.Baseball
             Application.MediaPlayer.PlaySoundEffect(SoundName.BaseballTommyWalksEffect);
             var walk = new Vector3Animation {From = transform.localPosition, To = point, Duration = duration};
             walk.Tick += value => transform.localPosition = value;
-            var storyboard = gameObject.AddComponent<Storyboard>();
-            storyboard.Children.Add(walk);
-            storyboard.Completed += (sender, args) =>
-            {
-                Destroy(storyboard);
-                if (onComplete != null) onComplete();
-            };
-            storyboard.Begin();
+            Storyboard.Play(gameObject, walk, onComplete);
         }
 
         public void StartBlink()

@@ -48,14 +48,7 @@ namespace reading.Scripts.Models.LearnToBlend
         {
             var flight = new Vector3Animation {From = from, To = to, Duration = TimeSpan.FromSeconds(FlightSeconds), BeginTime = TimeSpan.FromSeconds(delaySeconds)};
             flight.Tick += value => Position = value;
-            var storyboard = gameObject.AddComponent<Storyboard>();
-            storyboard.Children.Add(flight);
-            storyboard.Completed += (sender, args) =>
-            {
-                Destroy(storyboard);
-                onComplete();
-            };
-            storyboard.Begin();
+            Storyboard.Play(gameObject, flight, onComplete);
             if (delaySeconds > 0) gameObject.PerformAfterDelay(() => Application.MediaPlayer.PlaySoundEffect(SoundName.LearnToBlendPlaneAwayEffect), TimeSpan.FromSeconds(delaySeconds));
         }
     }

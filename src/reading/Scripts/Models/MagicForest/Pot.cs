@@ -147,14 +147,7 @@ namespace reading.Scripts.Models.MagicForest
         private void Animate(Vector3Animation animation, Action<Vector3> apply, Action onComplete)
         {
             animation.Tick += apply;
-            var storyboard = gameObject.AddComponent<Storyboard>();
-            storyboard.Children.Add(animation);
-            storyboard.Completed += (sender, args) =>
-            {
-                Destroy(storyboard);
-                if (onComplete != null) onComplete();
-            };
-            storyboard.Begin();
+            Storyboard.Play(gameObject, animation, onComplete);
         }
     }
 }

@@ -31,14 +31,7 @@ namespace reading.Scripts.Models.MagicForest
         {
             var fade = new DoubleAnimation {From = from, To = to, Duration = TimeSpan.FromSeconds(FadeSeconds)};
             fade.Tick += value => Widget.alpha = (float) value;
-            var storyboard = gameObject.AddComponent<Storyboard>();
-            storyboard.Children.Add(fade);
-            storyboard.Completed += (sender, args) =>
-            {
-                Destroy(storyboard);
-                if (onComplete != null) onComplete();
-            };
-            storyboard.Begin();
+            Storyboard.Play(gameObject, fade, onComplete);
         }
     }
 }

@@ -76,14 +76,7 @@ namespace reading.Scripts.Models.Rocket
             }
             var back = new Vector3Animation {From = transform.localPosition, To = _initialPosition, Duration = TimeSpan.FromSeconds(0.4)};
             back.Tick += value => transform.localPosition = value;
-            var storyboard = gameObject.AddComponent<Storyboard>();
-            storyboard.Children.Add(back);
-            storyboard.Completed += (sender, args) =>
-            {
-                Destroy(storyboard);
-                finish();
-            };
-            storyboard.Begin();
+            Storyboard.Play(gameObject, back, finish);
         }
     }
 }

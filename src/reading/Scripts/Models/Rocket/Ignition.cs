@@ -45,14 +45,7 @@ namespace reading.Scripts.Models.Rocket
         {
             var size = new DoubleAnimation {From = from, To = to, Duration = TimeSpan.FromSeconds(0.5)};
             size.Tick += value => SetSize((float) value);
-            var storyboard = gameObject.AddComponent<Storyboard>();
-            storyboard.Children.Add(size);
-            storyboard.Completed += (sender, args) =>
-            {
-                Destroy(storyboard);
-                if (onComplete != null) onComplete();
-            };
-            storyboard.Begin();
+            Storyboard.Play(gameObject, size, onComplete);
         }
     }
 }

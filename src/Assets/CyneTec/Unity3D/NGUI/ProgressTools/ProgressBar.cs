@@ -63,12 +63,9 @@ namespace Assets.CyneTec.Unity3D.NGUI.ProgressTools
 
         private static void Pulse(Transform star)
         {
-            var storyboard = star.gameObject.AddComponent<Storyboard>();
             var animation = new DoubleAnimation {From = 1, To = 1.3, Duration = System.TimeSpan.FromSeconds(0.3), AutoReverse = true};
             animation.Tick += value => star.localScale = Vector3.one * (float) value;
-            storyboard.Children.Add(animation);
-            storyboard.Completed += (sender, args) => Destroy(storyboard);
-            storyboard.Begin();
+            Storyboard.Play(star.gameObject, animation, null);
         }
     }
 }
