@@ -1,4 +1,7 @@
 using System;
+using Assets.CyneTec.Unity3D.Animations;
+using Assets.CyneTec.Unity3D.HandHint.Drag;
+using Assets.CyneTec.Unity3D.Timer;
 using NGUI.Scripts.Internal;
 using UnityEngine;
 
@@ -14,6 +17,8 @@ namespace reading.Scripts.Models
         private Rect _border;
         private bool _borderReady;
         private bool _dragging;
+        private DispatcherTimer _hintTimer;
+        private DragHandHint _hand;
 
         public event EventHandler TouchBegan;
         public event EventHandler DragBegan;
@@ -63,6 +68,41 @@ namespace reading.Scripts.Models
             _border = new Rect(-halfWidth + halfObjectWidth, -halfHeight + halfObjectHeight,
                 2 * (halfWidth - halfObjectWidth), 2 * (halfHeight - halfObjectHeight));
             _borderReady = true;
+        }
+
+        /// <summary>After the delay the hand drags this object towards the target; onRelease runs when it lets go.</summary>
+        protected void ShowDragHint(DragHandHint hand, GameObject target, TimeSpan delay, Action onRelease)
+        {
+            StopDragHint();
+            _hand = hand;
+            _hintTimer = gameObject.AddComponent<DispatcherTimer>();
+            _hintTimer.Interval = delay;
+            _hintTimer.Tick += (sender, args) =>
+            {
+                hand.Unpressed = onRelease;
+                hand.Init(transform.position, target.transform.position, TimeSpan.FromSeconds(2.5), transform);
+                hand.Play();
+            };
+            _hintTimer.Begin();
+        }
+
+        protected void StopDragHint()
+        {
+            Destroy(_hintTimer);
+            if (_hand != null) _hand.Stop();
+        }
+
+        /// <summary>Cancels every storyboard and timer on the object.</summary>
+        public void CancelAllAnimations()
+        {
+            foreach (var storyboard in GetComponents<Storyboard>()) Destroy(storyboard);
+            foreach (var timer in GetComponents<DispatcherTimer>()) Destroy(timer);
+        }
+
+        protected void Animate(Vector3Animation animation, Action<Vector3> apply, Action onComplete)
+        {
+            animation.Tick += apply;
+            Storyboard.Play(gameObject, animation, onComplete);
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using Assets.CyneTec.Unity3D;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.HandHint.Drag;
-using Assets.CyneTec.Unity3D.Timer;
 using NGUI.Scripts.Internal;
 using NGUI.Scripts.UI;
 using UnityEngine;
@@ -28,7 +27,6 @@ namespace reading.Scripts.Models.MagicForest
         private string _firstPart = "";
         private string _suffix = "";
         private int _depth;
-        private DispatcherTimer _hintTimer;
 
         public PotStates CurrentState { get; set; }
         public Vector3 InitialPosition { get; private set; }
@@ -117,37 +115,12 @@ namespace reading.Scripts.Models.MagicForest
         /// <summary>After the delay the hand drags this pot towards the target; on release the pot goes back.</summary>
         public void ShowHandHint(DragHandHint hand, GameObject target, TimeSpan delay)
         {
-            StopHintHand();
-            _hintTimer = gameObject.AddComponent<DispatcherTimer>();
-            _hintTimer.Interval = delay;
-            _hintTimer.Tick += (sender, args) =>
-            {
-                hand.Unpressed = () => ReturnToInitPositionImmediately(null);
-                hand.Init(transform.position, target.transform.position, TimeSpan.FromSeconds(2.5), transform);
-                hand.Play();
-            };
-            _hintTimer.Begin();
-            _hand = hand;
+            ShowDragHint(hand, target, delay, () => ReturnToInitPositionImmediately(null));
         }
-
-        private DragHandHint _hand;
 
         public void StopHintHand()
         {
-            Destroy(_hintTimer);
-            if (_hand != null) _hand.Stop();
-        }
-
-        public void CancelAllAnimations()
-        {
-            foreach (var storyboard in GetComponents<Storyboard>()) Destroy(storyboard);
-            foreach (var timer in GetComponents<DispatcherTimer>()) Destroy(timer);
-        }
-
-        private void Animate(Vector3Animation animation, Action<Vector3> apply, Action onComplete)
-        {
-            animation.Tick += apply;
-            Storyboard.Play(gameObject, animation, onComplete);
+            StopDragHint();
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using Assets.CyneTec.Unity3D.Animations;
 using Assets.CyneTec.Unity3D.HandHint.Drag;
-using Assets.CyneTec.Unity3D.Timer;
 using NGUI.Scripts.UI;
 using UnityEngine;
 
@@ -18,8 +17,6 @@ namespace reading.Scripts.Models.MagicForest
         public UILabel LetterLabel;
 
         private Vector3 _initialPosition;
-        private DispatcherTimer _hintTimer;
-        private DragHandHint _hand;
 
         public string Letter
         {
@@ -87,35 +84,12 @@ namespace reading.Scripts.Models.MagicForest
 
         public void ShowHandHint(DragHandHint hand, GameObject target, TimeSpan delay)
         {
-            StopHandHint();
-            _hand = hand;
-            _hintTimer = gameObject.AddComponent<DispatcherTimer>();
-            _hintTimer.Interval = delay;
-            _hintTimer.Tick += (sender, args) =>
-            {
-                hand.Unpressed = SetLetterAndRockToInitPose;
-                hand.Init(transform.position, target.transform.position, TimeSpan.FromSeconds(2.5), transform);
-                hand.Play();
-            };
-            _hintTimer.Begin();
+            ShowDragHint(hand, target, delay, SetLetterAndRockToInitPose);
         }
 
         public void StopHandHint()
         {
-            Destroy(_hintTimer);
-            if (_hand != null) _hand.Stop();
-        }
-
-        public void CancelAllAnimations()
-        {
-            foreach (var storyboard in GetComponents<Storyboard>()) Destroy(storyboard);
-            foreach (var timer in GetComponents<DispatcherTimer>()) Destroy(timer);
-        }
-
-        private void Animate(Vector3Animation animation, Action<Vector3> apply, Action onComplete)
-        {
-            animation.Tick += apply;
-            Storyboard.Play(gameObject, animation, onComplete);
+            StopDragHint();
         }
     }
 }
