@@ -190,7 +190,7 @@ namespace Assets.CyneTec.Unity3D.Media
             if (_music != null) _music.volume = 0.3f;
         }
 
-        /// <summary>Forgets the clips loaded so far; the sounds that play go on.</summary>
+        /// <summary>Drops the sounds that have finished; the ones still playing go on.</summary>
         public void Clear()
         {
             foreach (var sound in _sounds.Where(s => !s.Source.isPlaying).ToArray()) Remove(sound);
