@@ -3,6 +3,7 @@ using System.Linq;
 using Assets.CyneTec.Unity3D.NGUI.MoreGames;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 using Assets.CyneTec.Unity3D.NGUI.Popup;
+using Assets.CyneTec.Unity3D.Popup;
 using NGUI.Scripts.UI;
 using reading.Scripts;
 using reading.Scripts.Pages;
@@ -15,7 +16,7 @@ namespace Example
     /// The objects that the game's scene holds, with the children and inspector fields that the
     /// code reads (art is blank), started as Unity would start them.
     /// </summary>
-    public static class Scene
+    public static partial class Scene
     {
         public const float FrameSeconds = 1f / 30;
 
@@ -29,6 +30,7 @@ namespace Example
             prefabs.SetActive(false);
             new GameObject("MainCamera").AddComponent<Camera>();
             var root = new GameObject("UIRoot");
+            root.transform.localScale = Vector3.one * (2f / Screen.height);
 
             var appObject = Child(root, "Application", false);
             var app = appObject.AddComponent<reading.Scripts.Application>();
@@ -37,13 +39,26 @@ namespace Example
             app.TextPopUpPrefab = TextPopUpPrefab(prefabs);
             app.FullVersionPromoPrefab = ImagePopUpPrefab(prefabs, "FullVersionPopup", "Buy", "Close");
             app.RealFireworks = new ParticleSystem[0];
+            app.PromoNotifyManager = appObject.AddComponent<PromoNotifyManager>();
 
             var splash = Child(root, "SplashScreen", false).AddComponent<ReadingLoadingSplashScreen>();
             splash.ScaledBackground = Child(splash.gameObject, "Background").transform;
             app.SplashScreen = splash;
 
             var moreGames = Child(root, "MoreGamesPage", false).AddComponent<MoreGamesPage>();
-            var garage = Child(root, "GaragePage", false).AddComponent<PageBase>();
+            var garage = Garage(root);
+            var selectToy = SelectToy(root);
+            var activities = new PageBase[]
+            {
+                Activity<LearnToBlendPage>(root, "LearnToBlendPage"), Activity<TryReadingPage>(root, "TryReadingPage"),
+                Activity<MakeWordsPage>(root, "MakeWordsPage"), Baseball(root, prefabs),
+                Activity<MagicForestPage>(root, "MagicForestPage"), Activity<RocketPage>(root, "RocketPage")
+            };
+            var gameMenu = GameMenu(root, garage, activities);
+            garage.GameMenuPage = gameMenu;
+            garage.SelectBlueprintsPage = selectToy;
+            selectToy.GameMenuPage = gameMenu;
+            app.WorkshopPage = Workshop(root, garage);
             app.MainMenuPage = MainMenu(root, prefabs, moreGames, garage);
 
             appObject.SetActive(true);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Assets.CyneTec.Unity3D.Pages;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -16,6 +18,7 @@ namespace Reading.Tests
     {
         private readonly TextWriter _console = Console.Out;
         private StringWriter _log = new StringWriter();
+        private string _earlierLog = "";
         protected readonly string PrefsFile = Path.GetTempFileName();
 
         protected GameTest()
@@ -36,9 +39,34 @@ namespace Reading.Tests
         protected string TakeLog()
         {
             var text = _log.ToString();
+            _earlierLog += text;
             _log = new StringWriter();
             Console.SetOut(_log);
             return text;
+        }
+
+        protected static string CurrentPage
+        {
+            get { return NavigationControllerBase.Pages[NavigationControllerBase.CurrentPageIndex].name; }
+        }
+
+        /// <summary>Runs frames until the condition holds, failing after the given time.</summary>
+        protected static void WaitFor(Func<bool> condition, float seconds = 20)
+        {
+            for (float t = 0; t < seconds && !condition(); t += Scene.FrameSeconds) Time.Step(Scene.FrameSeconds);
+            Assert.True(condition());
+        }
+
+        /// <summary>On the baseball page: waits for a ball with (or without) the asked word and taps it.</summary>
+        protected void TapBall(bool right)
+        {
+            Func<Transform> ball = () => Scene.Find("BallsGenerator").transform.Cast<Transform>().FirstOrDefault();
+            WaitFor(() => ball() != null, 60);
+            const string asked = "Word To Find: ";
+            var log = _earlierLog + _log;
+            var word = log.Substring(log.LastIndexOf(asked) + asked.Length).Split('\n')[0].Trim();
+            WaitFor(() => ball() != null && (ball().name == "Ball_" + word) == right, 60);
+            Play("tap " + Scene.Find("BallsGenerator").transform.GetChild(0).name);
         }
 
         protected static void Play(params string[] lines)
@@ -50,7 +78,7 @@ namespace Reading.Tests
             }
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Console.SetOut(_console);
             File.Delete(PrefsFile);

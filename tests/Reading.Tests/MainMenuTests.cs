@@ -8,11 +8,6 @@ namespace Reading.Tests
 {
     public class MainMenuTests : GameTest
     {
-        private static string CurrentPage
-        {
-            get { return NavigationControllerBase.Pages[NavigationControllerBase.CurrentPageIndex].name; }
-        }
-
         [Fact]
         public void StartShowsTheSplashThenTheMainMenuWithMusic()
         {
