@@ -50,7 +50,7 @@ namespace Example
             var selectToy = SelectToy(root);
             var activities = new PageBase[]
             {
-                Activity<LearnToBlendPage>(root, "LearnToBlendPage"), Activity<TryReadingPage>(root, "TryReadingPage"),
+                Activity<LearnToBlendPage>(root, "LearnToBlendPage"), TryReading(root),
                 Activity<MakeWordsPage>(root, "MakeWordsPage"), Baseball(root, prefabs),
                 Activity<MagicForestPage>(root, "MagicForestPage"), Activity<RocketPage>(root, "RocketPage")
             };
