@@ -8,7 +8,8 @@ namespace Example
 {
     /// <summary>
     /// The player's input, one line a command, as NGUI would deliver touches:
-    /// tap NAME, drag NAME X Y, drop NAME TARGET, wait SECONDS, show.
+    /// tap NAME, drag NAME X Y, drop NAME TARGET, wait SECONDS, show. NAME#N is the Nth active
+    /// object of that name, oldest first.
     /// </summary>
     public static class Host
     {
@@ -65,21 +66,36 @@ namespace Example
             return go;
         }
 
+        /// <summary>
+        /// The finger goes from the object to the point in steps; the object gets each step's
+        /// delta, and the mouse position follows the finger in screen pixels.
+        /// </summary>
         private static void Drag(string name, Vector3 to, GameObject dropTarget)
         {
             var dragged = Touchable(name);
             if (dragged == null) return;
+            var finger = dragged.transform.position;
+            Input.mousePosition = ToScreen(finger);
             dragged.SendMessage("OnPress", true);
             Time.Step(Scene.FrameSeconds);
             for (int step = 0; step < DragSteps; step++)
             {
-                var delta = (to - dragged.transform.position) * (1f / (DragSteps - step));
+                var delta = (to - finger) * (1f / (DragSteps - step));
+                finger += delta;
+                Input.mousePosition = ToScreen(finger);
                 dragged.SendMessage("OnDrag", (Vector2) delta);
                 Time.Step(Scene.FrameSeconds);
             }
             if (dropTarget != null) dropTarget.SendMessage("OnDrop", dragged);
             dragged.SendMessage("OnPress", false);
             Time.Step(Scene.FrameSeconds);
+        }
+
+        private static Vector3 ToScreen(Vector3 world)
+        {
+            var camera = Camera.main;
+            float pixelsPerUnit = Screen.height / (2 * camera.orthographicSize);
+            return new Vector3(Screen.width / 2f + world.x * pixelsPerUnit, Screen.height / 2f + world.y * pixelsPerUnit);
         }
 
         private static void Show()

@@ -51,7 +51,7 @@ namespace Example
             var activities = new PageBase[]
             {
                 Activity<LearnToBlendPage>(root, "LearnToBlendPage"), TryReading(root),
-                Activity<MakeWordsPage>(root, "MakeWordsPage"), Baseball(root, prefabs),
+                MakeWords(root, prefabs), Baseball(root, prefabs),
                 Activity<MagicForestPage>(root, "MagicForestPage"), Activity<RocketPage>(root, "RocketPage")
             };
             var gameMenu = GameMenu(root, garage, activities);
@@ -140,11 +140,13 @@ namespace Example
             for (float t = 0; t < seconds - 1e-4f; t += FrameSeconds) Time.Step(FrameSeconds);
         }
 
-        /// <summary>The active object with that name, the newest first.</summary>
+        /// <summary>The active object with that name, the newest first; NAME#N is the Nth, oldest first.</summary>
         public static GameObject Find(string name)
         {
-            return Resources.FindObjectsOfTypeAll(typeof(GameObject)).Cast<GameObject>()
-                .LastOrDefault(go => go.name == name && go.activeInHierarchy);
+            var parts = name.Split('#');
+            var found = Resources.FindObjectsOfTypeAll(typeof(GameObject)).Cast<GameObject>()
+                .Where(go => go.name == parts[0] && go.activeInHierarchy);
+            return parts.Length == 1 ? found.LastOrDefault() : found.ElementAtOrDefault(int.Parse(parts[1]) - 1);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Transform): the parent/child tree with local and world
-// position and scale (no rotation: Euler angles are kept but do not move children).
+// position and scale (no rotation: Euler angles are kept, in [0, 360), but do not move children).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,7 +12,20 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Vector3 localEulerAngles { get; set; }
+        private Vector3 _localEulerAngles;
+
+        /// <summary>Each angle reads back in [0, 360), as the engine reports it.</summary>
+        public Vector3 localEulerAngles
+        {
+            get { return _localEulerAngles; }
+            set { _localEulerAngles = new Vector3(Degrees(value.x), Degrees(value.y), Degrees(value.z)); }
+        }
+
+        private static float Degrees(float angle)
+        {
+            angle %= 360;
+            return angle < 0 ? angle + 360 : angle;
+        }
 
         public Transform parent
         {

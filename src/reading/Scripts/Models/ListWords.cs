@@ -31,17 +31,20 @@ namespace reading.Scripts.Models
             "belt", "sled", "jump", "plum", "drum", "stop", "drop", "frog", "mint", "crib", "grin", "gift", "milk"
         }.Select(MakeWordTask).ToList();
 
-        /// <summary>Each cube shows its letter and, on its other faces, the three letters after it.</summary>
+        /// <summary>
+        /// Each cube's side faces hold its letter and two letters after it, so a cube with an
+        /// unknown front can be turned to the letter; the side that holds it changes along the word.
+        /// </summary>
         private static MakeWordTask MakeWordTask(string word)
         {
-            return new MakeWordTask
-            {
-                Word = word,
-                Cubes = word.Select(letter => new MakeWordCube
-                {
-                    Answer = letter, Left = NextLetter(letter, 1), Right = NextLetter(letter, 2), Back = NextLetter(letter, 3)
-                }).ToList()
-            };
+            return new MakeWordTask {Word = word, Cubes = word.Select((letter, i) => Cube(letter, i % 3)).ToList()};
+        }
+
+        private static MakeWordCube Cube(char answer, int answerSide)
+        {
+            var sides = new[] {NextLetter(answer, 1), NextLetter(answer, 2), NextLetter(answer, 3)};
+            sides[answerSide] = answer;
+            return new MakeWordCube {Answer = answer, Right = sides[0], Left = sides[1], Back = sides[2]};
         }
 
         private static char NextLetter(char letter, int step)
