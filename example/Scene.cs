@@ -50,7 +50,7 @@ namespace Example
             var selectToy = SelectToy(root);
             var activities = new PageBase[]
             {
-                Activity<LearnToBlendPage>(root, "LearnToBlendPage"), TryReading(root),
+                LearnToBlend(root), TryReading(root),
                 MakeWords(root, prefabs), Baseball(root, prefabs),
                 Activity<MagicForestPage>(root, "MagicForestPage"), Activity<RocketPage>(root, "RocketPage")
             };
