@@ -52,7 +52,7 @@ namespace Example
             {
                 LearnToBlend(root), TryReading(root),
                 MakeWords(root, prefabs), Baseball(root, prefabs),
-                Activity<MagicForestPage>(root, "MagicForestPage"), Activity<RocketPage>(root, "RocketPage")
+                Activity<MagicForestPage>(root, "MagicForestPage"), Rocket(root)
             };
             var gameMenu = GameMenu(root, garage, activities);
             garage.GameMenuPage = gameMenu;
