@@ -38,7 +38,10 @@ namespace Example
             app.MoreGamesPrefab = MoreGamesPrefab(prefabs);
             app.TextPopUpPrefab = TextPopUpPrefab(prefabs);
             app.FullVersionPromoPrefab = ImagePopUpPrefab(prefabs, "FullVersionPopup", "Buy", "Close");
-            app.RealFireworks = new ParticleSystem[0];
+            app.RealFireworks = new[]
+            {
+                Child(root, "Fireworks1").AddComponent<ParticleSystem>(), Child(root, "Fireworks2").AddComponent<ParticleSystem>()
+            };
             app.PromoNotifyManager = appObject.AddComponent<PromoNotifyManager>();
 
             var splash = Child(root, "SplashScreen", false).AddComponent<ReadingLoadingSplashScreen>();
@@ -52,7 +55,7 @@ namespace Example
             {
                 LearnToBlend(root), TryReading(root),
                 MakeWords(root, prefabs), Baseball(root, prefabs),
-                Activity<MagicForestPage>(root, "MagicForestPage"), Rocket(root)
+                MagicForest(root), Rocket(root)
             };
             var gameMenu = GameMenu(root, garage, activities);
             garage.GameMenuPage = gameMenu;

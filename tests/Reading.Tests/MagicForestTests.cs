@@ -1,0 +1,69 @@
+using System.Linq;
+using Assets.CyneTec.Unity3D.NativePlugins;
+using Assets.CyneTec.Unity3D.NGUI.ProgressTools;
+using Example;
+using reading.Scripts;
+using reading.Scripts.Models;
+using reading.Scripts.Models.MagicForest;
+using Xunit;
+using Application = reading.Scripts.Application;
+
+namespace Reading.Tests
+{
+    public class MagicForestTests : GameTest
+    {
+        public override void Dispose()
+        {
+            DeviceNativePlugin.SetPaidForTest(false);
+            base.Dispose();
+        }
+
+        /// <summary>The rock whose letter begins a word of the pots' family, or one whose letter does not.</summary>
+        private static string RockFor(string family, bool right)
+        {
+            var correct = ListWords.MagicForestTasks.First(f => f.FamilySuffix == family).CorrectLetters;
+            return Enumerable.Range(1, 4).Select(i => "Rock" + i)
+                .First(rock => correct.Contains(Scene.Find(rock).GetComponent<Rock>().Letter) == right);
+        }
+
+        [Fact]
+        public void RightLettersFillThePotsAndPouringThemIntoTheCauldronEndsTheRound()
+        {
+            new OptionsProvider().RewardsAssembleInfo = "1:";
+            DeviceNativePlugin.SetPaidForTest(true);
+            Start();
+            Play("tap PlayButton", "wait 4", "tap MagicForestButton", "wait 10");
+            var family = Scene.Find("Pot1").GetComponent<Pot>().WordLabel.text.Substring(1);
+            Assert.Contains("Sound: act5/act5_family_" + family, TakeLog());
+
+            Play("drop " + RockFor(family, false) + " Pot1", "wait 1");
+            Assert.Contains("Sound: act5/act5_intro_inc1", TakeLog());
+            for (int pot = 1; pot <= 4; pot++)
+            {
+                var rock = RockFor(family, true);
+                var letter = Scene.Find(rock).GetComponent<Rock>().Letter;
+                Play("drop " + rock + " Pot" + pot, "wait 3");
+                Assert.Equal(letter + family, Scene.Find("Pot" + pot).GetComponent<Pot>().Word);
+            }
+            Assert.NotNull(Scene.Find("Bubbles"));
+
+            var stars = Scene.Find("ProgressBar").GetComponent<ProgressBar>();
+            var log = "";
+            for (int pot = 1; pot <= 4; pot++)
+            {
+                var word = Scene.Find("Pot" + pot).GetComponent<Pot>().Word;
+                Play("drop Pot" + pot + " Cauldron");
+                WaitFor(() => stars.FilledCount == pot);
+                log += TakeLog();
+                Assert.Contains("Sound: shared/act4_5_6_word_" + word, log);
+            }
+            Play("wait 3.5");
+            Assert.Contains("Sound: act5/cauldron mixing", log);
+            Assert.True(Application.Current is Application app && app.RealFireworks.Any(fireworks => fireworks.enableEmission));
+            WaitFor(() => CurrentPage == "WorkshopPage");
+            Assert.Equal("1:5", Application.AppOptions.RewardsAssembleInfo);
+            Play("wait 2.5", "drop NewPart Place5");
+            WaitFor(() => CurrentPage == "GameMenuPage");
+        }
+    }
+}
