@@ -57,6 +57,17 @@ namespace Reading.Tests
             Assert.True(condition());
         }
 
+        /// <summary>The hidden touch in the editor: one click in the main menu's bottom-left corner shows the cheat buttons.</summary>
+        protected static void RevealCheatButtons()
+        {
+            UnityEngine.Application.isEditor = true;
+            Input.mousePosition = new Vector3(5, 5);
+            Input.MouseButtonsDown[0] = true;
+            Scene.Wait(Scene.FrameSeconds);
+            Input.MouseButtonsDown[0] = false;
+            UnityEngine.Application.isEditor = false;
+        }
+
         /// <summary>On the baseball page: waits for a ball with (or without) the asked word and taps it.</summary>
         protected void TapBall(bool right)
         {

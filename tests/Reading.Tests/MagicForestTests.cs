@@ -44,6 +44,7 @@ namespace Reading.Tests
                 var letter = Scene.Find(rock).GetComponent<Rock>().Letter;
                 Play("drop " + rock + " Pot" + pot, "wait 3");
                 Assert.Equal(letter + family, Scene.Find("Pot" + pot).GetComponent<Pot>().Word);
+                Assert.Contains("Sound: shared/act4_5_6_word_" + letter + family, TakeLog());
             }
             Assert.NotNull(Scene.Find("Bubbles"));
 

@@ -81,12 +81,7 @@ namespace Reading.Tests
         public void TheHiddenCornerTouchShowsTheCheatButtons()
         {
             Start();
-            UnityEngine.Application.isEditor = true;
-            UnityEngine.Input.mousePosition = new UnityEngine.Vector3(5, 5);
-            UnityEngine.Input.MouseButtonsDown[0] = true;
-            Scene.Wait(Scene.FrameSeconds);
-            UnityEngine.Input.MouseButtonsDown[0] = false;
-            UnityEngine.Application.isEditor = false;
+            RevealCheatButtons();
             Assert.NotNull(Scene.Find("CheatButton"));
         }
     }

@@ -87,9 +87,11 @@ namespace Reading.Tests
         [Fact]
         public void TheLastPartDraggedOntoTheToyTakesItToTheGarage()
         {
-            StartWith("1:1,2,3,5,6", paid: true);
-            Play("wait 4", "tap BaseballButton");
-            Scene.Find("BaseballPage").GetComponent<BaseballPage>().WinReward();
+            new OptionsProvider().RewardsAssembleInfo = "1:1,2,3,5,6";
+            DeviceNativePlugin.SetPaidForTest(true);
+            Start();
+            RevealCheatButtons();
+            Play("tap PlayButton", "wait 4", "tap BaseballButton", "tap CheatButton");
             Assert.Equal("WorkshopPage", CurrentPage);
             Play("wait 2.5", "drop NewPart Place4");
             WaitFor(() => CurrentPage == "GaragePage");

@@ -65,8 +65,10 @@ namespace reading.Scripts.Models.MagicForest
             WordLabel.text = Word;
         }
 
+        /// <summary>The whole word swells once and is read out.</summary>
         public void AnimateEnlargeWord(Action onComplete)
         {
+            Application.MediaPlayer.PlaySound("shared/act4_5_6_word_" + Word);
             Animate(new Vector3Animation {From = Vector3.one, To = Vector3.one * 1.3f, Duration = TimeSpan.FromSeconds(0.3), AutoReverse = true},
                 value => LabelContainer.transform.localScale = value, onComplete);
         }
