@@ -53,9 +53,7 @@ namespace Example
             var selectToy = SelectToy(root);
             var activities = new PageBase[]
             {
-                LearnToBlend(root), TryReading(root),
-                MakeWords(root, prefabs), Baseball(root, prefabs),
-                MagicForest(root), Rocket(root)
+                LearnToBlend(root), TryReading(root), MakeWords(root, prefabs), Baseball(root, prefabs), MagicForest(root), Rocket(root)
             };
             var gameMenu = GameMenu(root, garage, activities);
             garage.GameMenuPage = gameMenu;
