@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using Assets.CyneTec.Unity3D.NativePlugins;
 using Assets.CyneTec.Unity3D.Pages;
 using Example;
+using reading.Scripts;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +59,18 @@ namespace Reading.Tests
             Assert.True(condition());
         }
 
+        /// <summary>
+        /// Starts with toy 1 chosen and none of its parts, in the lite build or, with paid (the
+        /// store set paid by the test itself), the full one, and opens the activity from the game menu.
+        /// </summary>
+        protected void OpenActivity(string button, bool paid = false)
+        {
+            new OptionsProvider().RewardsAssembleInfo = "1:";
+            DeviceNativePlugin.SetPaidForTest(paid);
+            Start();
+            Play("tap PlayButton", "wait 4", "tap " + button);
+        }
+
         /// <summary>The hidden touch in the editor: one click in the main menu's bottom-left corner shows the cheat buttons.</summary>
         protected static void RevealCheatButtons()
         {
@@ -89,8 +103,9 @@ namespace Reading.Tests
             }
         }
 
-        public virtual void Dispose()
+        public void Dispose()
         {
+            DeviceNativePlugin.SetPaidForTest(false);
             Console.SetOut(_console);
             File.Delete(PrefsFile);
         }

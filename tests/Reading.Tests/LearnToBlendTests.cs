@@ -9,9 +9,8 @@ namespace Reading.Tests
     {
         private void OpenLearnToBlend()
         {
-            new OptionsProvider().RewardsAssembleInfo = "1:";
-            Start();
-            Play("tap PlayButton", "wait 4", "tap LearnToBlendButton", "wait 2");
+            OpenActivity("LearnToBlendButton");
+            Play("wait 2");
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.CyneTec.Unity3D.NativePlugins;
 using Assets.CyneTec.Unity3D.NGUI.ProgressTools;
 using Example;
 using reading.Scripts;
@@ -12,12 +11,6 @@ namespace Reading.Tests
 {
     public class MagicForestTests : GameTest
     {
-        public override void Dispose()
-        {
-            DeviceNativePlugin.SetPaidForTest(false);
-            base.Dispose();
-        }
-
         /// <summary>The rock whose letter begins a word of the pots' family, or one whose letter does not.</summary>
         private static string RockFor(string family, bool right)
         {
@@ -29,10 +22,8 @@ namespace Reading.Tests
         [Fact]
         public void RightLettersFillThePotsAndPouringThemIntoTheCauldronEndsTheRound()
         {
-            new OptionsProvider().RewardsAssembleInfo = "1:";
-            DeviceNativePlugin.SetPaidForTest(true);
-            Start();
-            Play("tap PlayButton", "wait 4", "tap MagicForestButton", "wait 10");
+            OpenActivity("MagicForestButton", paid: true);
+            Play("wait 10");
             var family = Scene.Find("Pot1").GetComponent<Pot>().WordLabel.text.Substring(1);
             Assert.Contains("Sound: act5/act5_family_" + family, TakeLog());
 

@@ -35,9 +35,8 @@ namespace Reading.Tests
         [Fact]
         public void TurningTheCubesToTheWordPraisesItFlipsThePageAndFinishesTheRound()
         {
-            new OptionsProvider().RewardsAssembleInfo = "1:";
-            Start();
-            Play("tap PlayButton", "wait 4", "tap MakeWordsButton", "wait 2", "tap Picture");
+            OpenActivity("MakeWordsButton");
+            Play("wait 2", "tap Picture");
             var word = WordShown();
             Assert.Contains("Sound: shared/act4_5_6_word_" + word, TakeLog());
 

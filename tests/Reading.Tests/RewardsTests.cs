@@ -25,12 +25,6 @@ namespace Reading.Tests
             Play("tap PlayButton");
         }
 
-        public override void Dispose()
-        {
-            DeviceNativePlugin.SetPaidForTest(false);
-            base.Dispose();
-        }
-
         [Fact]
         public void PlayShowsTommyInTheEmptyGarageThenTheChosenToyIsKept()
         {

@@ -1,5 +1,4 @@
 using System.Linq;
-using Assets.CyneTec.Unity3D.NativePlugins;
 using Example;
 using NGUI.Scripts.UI;
 using reading.Scripts;
@@ -13,16 +12,8 @@ namespace Reading.Tests
     {
         private void OpenRocket()
         {
-            new OptionsProvider().RewardsAssembleInfo = "1:";
-            DeviceNativePlugin.SetPaidForTest(true);
-            Start();
-            Play("tap PlayButton", "wait 4", "tap RocketButton", "wait 1");
-        }
-
-        public override void Dispose()
-        {
-            DeviceNativePlugin.SetPaidForTest(false);
-            base.Dispose();
+            OpenActivity("RocketButton", paid: true);
+            Play("wait 1");
         }
 
         /// <summary>The letter tile that completes (or does not complete) the part's word.</summary>

@@ -20,9 +20,8 @@ namespace Reading.Tests
         [Fact]
         public void PickingTheHeadThenTheHelmetSendsTheAnimalAwayAndEarnsAPart()
         {
-            new OptionsProvider().RewardsAssembleInfo = "1:";
-            Start();
-            Play("tap PlayButton", "wait 4", "tap TryReadingButton", "wait 2", "tap Letter1");
+            OpenActivity("TryReadingButton");
+            Play("wait 2", "tap Letter1");
             var letter = Scene.Find("Letter1").GetComponent<Letter>().LetterName;
             Assert.EndsWith("Analytics: Started activity #2\nSound: act2/phrase_skate_1\nSound: " + letter + "\n", TakeLog().Replace("\r", ""));
 
