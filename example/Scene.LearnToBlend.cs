@@ -10,6 +10,20 @@ namespace Example
     /// <summary>Activity 1: Tommy, the bridge with the word's letters, the mode buttons and the airplane.</summary>
     public static partial class Scene
     {
+        /// <summary>A word's three letter tiles side by side, Letter1 to Letter3.</summary>
+        private static Letter[] Letters(GameObject parent)
+        {
+            var letters = new Letter[3];
+            for (int i = 0; i < 3; i++)
+            {
+                letters[i] = Button<Letter>(parent, "Letter" + (i + 1));
+                letters[i].transform.localPosition = new Vector3(250 * (i - 1), 0);
+                letters[i].LetterWidget = letters[i].BackgroundWidget = letters[i].GetComponent<UIWidget>();
+                letters[i].LetterWidget.width = letters[i].LetterWidget.height = 160;
+            }
+            return letters;
+        }
+
         private static LearnToBlendPage LearnToBlend(GameObject root)
         {
             var page = Activity<LearnToBlendPage>(root, "LearnToBlendPage");
@@ -18,15 +32,7 @@ namespace Example
             page.NextTaskButton.GetComponent<SceneButton>().Clicked = page.NextTask;
 
             var bridge = Child(page.gameObject, "Bridge");
-            page.Letters = new Letter[3];
-            for (int i = 0; i < 3; i++)
-            {
-                var letter = Button<Letter>(bridge, "Letter" + (i + 1));
-                letter.transform.localPosition = new Vector3(250 * (i - 1), 0);
-                letter.LetterWidget = letter.BackgroundWidget = letter.GetComponent<UIWidget>();
-                letter.LetterWidget.width = letter.LetterWidget.height = 160;
-                page.Letters[i] = letter;
-            }
+            page.Letters = Letters(bridge);
             var turtle = Button<Turtle>(bridge, "Tommy");
             turtle.gameObject.AddComponent<Animator>();
             turtle.EavesAnimator = Child(turtle.gameObject, "Eyes").AddComponent<Animator>();

@@ -15,14 +15,7 @@ namespace Example
         {
             var page = Activity<TryReadingPage>(root, "TryReadingPage");
             page.HeadsLayout = Layout<HeadsLayout>(page.gameObject, "Head");
-            page.HeadsLayout.Letters = new Letter[3];
-            for (int i = 0; i < 3; i++)
-            {
-                var letter = Button<Letter>(page.HeadsLayout.gameObject, "Letter" + (i + 1));
-                letter.LetterWidget = letter.BackgroundWidget = letter.GetComponent<UIWidget>();
-                letter.LetterWidget.width = letter.LetterWidget.height = 160;
-                page.HeadsLayout.Letters[i] = letter;
-            }
+            page.HeadsLayout.Letters = Letters(page.HeadsLayout.gameObject);
             page.HelmetsLayout = Layout<HelmetsLayout>(page.gameObject, "Helmet");
             page.HelmetsLayout.SkateboardMoveClip = Resources.Load<AudioClip>("SoundEffects/act2/skateboard");
             page.TapHandHint = Hand<TapHandHint>(page.gameObject);
