@@ -7,9 +7,9 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// The player's input, one line a command, as NGUI would deliver touches:
-    /// tap NAME, drag NAME X Y, drop NAME TARGET, wait SECONDS, show. NAME#N is the Nth active
-    /// object of that name, oldest first.
+    /// The player's input, one line a command, as NGUI would deliver a phone's touches:
+    /// tap NAME, drag NAME X Y, drop NAME TARGET, touch X Y [X Y ...], wait SECONDS, show. NAME#N
+    /// is the Nth active object of that name, oldest first.
     /// </summary>
     public static class Host
     {
@@ -36,6 +36,12 @@ namespace Example
                     if (target == null) Console.WriteLine("No active object named " + words[2]);
                     else Drag(words[1], target.transform.position, target);
                     break;
+                case "touch":
+                    Input.touches = Enumerable.Range(0, (words.Length - 1) / 2)
+                        .Select(i => new Touch {position = new Vector2(Number(words[2 * i + 1]), Number(words[2 * i + 2]))}).ToArray();
+                    Time.Step(Scene.FrameSeconds);
+                    Input.touches = new Touch[0];
+                    break;
                 case "wait":
                     Scene.Wait(Number(words[1]));
                     break;
@@ -53,12 +59,12 @@ namespace Example
             return float.Parse(text, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>The named active object, if its collider (where it has one) takes touches.</summary>
+        /// <summary>The named active object, if it has an enabled collider to take touches.</summary>
         private static GameObject Touchable(string name)
         {
             var go = Scene.Find(name);
             if (go == null) Console.WriteLine("No active object named " + name);
-            else if (go.GetComponent<Collider>() != null && !go.GetComponent<Collider>().enabled)
+            else if (go.GetComponent<Collider>() == null || !go.GetComponent<Collider>().enabled)
             {
                 Console.WriteLine(name + " does not take touches now");
                 return null;
@@ -68,27 +74,35 @@ namespace Example
 
         /// <summary>
         /// The finger goes from the object to the point in steps; the object gets each step's
-        /// delta, and the mouse position follows the finger in screen pixels.
+        /// delta, and the mouse position and the one touch follow the finger in screen pixels.
+        /// Released, the object gets OnPress(false), then the target OnDrop.
         /// </summary>
         private static void Drag(string name, Vector3 to, GameObject dropTarget)
         {
             var dragged = Touchable(name);
             if (dragged == null) return;
             var finger = dragged.transform.position;
-            Input.mousePosition = ToScreen(finger);
+            PutFinger(finger);
             dragged.SendMessage("OnPress", true);
             Time.Step(Scene.FrameSeconds);
             for (int step = 0; step < DragSteps; step++)
             {
                 var delta = (to - finger) * (1f / (DragSteps - step));
                 finger += delta;
-                Input.mousePosition = ToScreen(finger);
+                PutFinger(finger);
                 dragged.SendMessage("OnDrag", (Vector2) delta);
                 Time.Step(Scene.FrameSeconds);
             }
-            if (dropTarget != null) dropTarget.SendMessage("OnDrop", dragged);
+            Input.touches = new Touch[0];
             dragged.SendMessage("OnPress", false);
+            if (dropTarget != null) dropTarget.SendMessage("OnDrop", dragged);
             Time.Step(Scene.FrameSeconds);
+        }
+
+        private static void PutFinger(Vector3 world)
+        {
+            Input.mousePosition = ToScreen(world);
+            Input.touches = new[] {new Touch {position = Input.mousePosition}};
         }
 
         private static Vector3 ToScreen(Vector3 world)

@@ -23,10 +23,13 @@ namespace Example
         {
             var pageObject = Child(root, "GaragePage", false);
             var page = pageObject.AddComponent<RewardsGaragePage>();
-            HomeButton(page);
+            page.HomeButton = HomeButton(page);
             page.PageLayout = Child(pageObject, "PageLayout");
             page.Garage = Child(page.PageLayout, "Garage");
             page.Backjard = Child(page.PageLayout, "Backyard");
+            // The rooms take the finger that swipes between them.
+            page.Garage.AddComponent<BoxCollider>();
+            page.Backjard.AddComponent<BoxCollider>();
             page.Backjard.transform.localPosition = new Vector3(-1690, 0);
             page.Toys = new List<GarageToy>();
             foreach (var id in ToyIds)
@@ -58,7 +61,7 @@ namespace Example
         {
             var pageObject = Child(root, "SelectToyPage", false);
             var page = pageObject.AddComponent<RewardsSelectToyPage>();
-            HomeButton(page);
+            page.HomeButton = HomeButton(page);
             page.StripManager = Child(pageObject, "StripManager").AddComponent<StripManager>();
             page.StripManager.Strip = Child(page.StripManager.gameObject, "Strip");
             var toys = new List<SelectToyBlueprint>();
@@ -86,7 +89,7 @@ namespace Example
         {
             var pageObject = Child(root, "GameMenuPage", false);
             var page = pageObject.AddComponent<GameMenuPage>();
-            HomeButton(page);
+            page.HomeButton = HomeButton(page);
             page.GameButtonsBlock = Child(pageObject, "GameButtons");
             page.GameButtons = new GameButton[activities.Length];
             for (int i = 0; i < activities.Length; i++)
@@ -110,7 +113,7 @@ namespace Example
         {
             var pageObject = Child(root, "WorkshopPage", false);
             var page = pageObject.AddComponent<RewardsWorkshopPage>();
-            HomeButton(page);
+            page.HomeButton = HomeButton(page);
             page.GaragePage = garagePage;
             page.NewPieceBefore = Resources.Load<AudioClip>("SoundEffects/rewards/new_piece_before");
             page.NewPieceAfter = Resources.Load<AudioClip>("SoundEffects/rewards/new_piece_after");
@@ -135,20 +138,21 @@ namespace Example
             return page;
         }
 
-        /// <summary>The Home button of a rewardable page goes back, as the scene wires it.</summary>
-        private static void HomeButton(RewardablePageBase page)
+        /// <summary>A page's Home button goes back, as the scene wires it.</summary>
+        private static UISprite HomeButton(PageBase page)
         {
-            page.HomeButton = Child(page.gameObject, "HomeButton").AddComponent<UISprite>();
-            page.HomeButton.gameObject.AddComponent<BoxCollider>();
-            page.HomeButton.gameObject.AddComponent<SceneButton>().Clicked = () =>
+            var button = Child(page.gameObject, "HomeButton").AddComponent<UISprite>();
+            button.gameObject.AddComponent<BoxCollider>();
+            button.gameObject.AddComponent<SceneButton>().Clicked = () =>
                 reading.Scripts.Application.NavigationController.GoBack();
+            return button;
         }
 
         /// <summary>An activity's progress bar, Home button and hidden Cheat button.</summary>
         private static T Activity<T>(GameObject root, string name) where T : RewardablePageBase
         {
             var page = Child(root, name, false).AddComponent<T>();
-            HomeButton(page);
+            page.HomeButton = HomeButton(page);
             page.ProgressBar = Child(page.gameObject, "ProgressBar").AddComponent<ProgressBar>();
             page.CheatButton = Button<UIButtonSimple>(page.gameObject, "CheatButton");
             page.CheatButton.gameObject.SetActive(false);

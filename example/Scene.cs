@@ -20,9 +20,10 @@ namespace Example
     {
         public const float FrameSeconds = 1f / 30;
 
-        /// <summary>Removes whatever an earlier scene left and builds the scene anew.</summary>
+        /// <summary>Removes whatever an earlier scene left and builds the scene anew, on a phone.</summary>
         public static reading.Scripts.Application Build()
         {
+            UnityEngine.Application.isMobilePlatform = true;
             foreach (GameObject go in Resources.FindObjectsOfTypeAll(typeof(GameObject)))
                 if (go.transform.parent == null) Object.DestroyImmediate(go);
 
@@ -49,6 +50,7 @@ namespace Example
             app.SplashScreen = splash;
 
             var moreGames = Child(root, "MoreGamesPage", false).AddComponent<MoreGamesPage>();
+            HomeButton(moreGames);
             var garage = Garage(root);
             var selectToy = SelectToy(root);
             var activities = new PageBase[]
@@ -83,8 +85,6 @@ namespace Example
             page.HomeButton = Child(pageObject, "HomeButton").AddComponent<UISprite>();
             page.GaragePage = garagePage;
             page.NextStepPopupPrefab = ImagePopUpPrefab(prefabs, "NextStepPopup", "Yes", "No");
-            var cheat = Button<UIButtonSimple>(pageObject, "CheatButton");
-            cheat.gameObject.SetActive(false);
             return page;
         }
 

@@ -78,9 +78,17 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        /// <summary>Runs the routine up to its first yield now, and on from there each frame.</summary>
+        /// <summary>
+        /// Runs the routine up to its first yield now, and on from there each frame. On an inactive
+        /// object nothing starts and an error is logged.
+        /// </summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
+            if (!gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+                return null;
+            }
             var coroutine = new Coroutine(this, routine);
             Engine.Coroutines.Add(coroutine);
             coroutine.Advance();
@@ -106,7 +114,17 @@ namespace UnityEngine
             while (_routines.Count > 0)
             {
                 var routine = _routines.Peek();
-                if (!routine.MoveNext())
+                bool moved;
+                try
+                {
+                    moved = routine.MoveNext();
+                }
+                catch (System.Exception e)
+                {
+                    Engine.LogException(e);
+                    break;
+                }
+                if (!moved)
                 {
                     _routines.Pop();
                     continue;

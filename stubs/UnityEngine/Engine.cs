@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the scene's objects and the frame loop that calls Start, Update,
-// FixedUpdate, coroutines and the end-of-frame destruction, as the engine would.
+// FixedUpdate, coroutines and the end-of-frame destruction, as the engine would. An exception that a
+// script throws is logged and play goes on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,7 +30,25 @@ namespace UnityEngine
         public static void Call(Component component, string message)
         {
             var method = FindMessage(component.GetType(), message);
-            if (method != null && method.GetParameters().Length == 0) method.Invoke(component, null);
+            if (method != null && method.GetParameters().Length == 0) Invoke(method, component, null);
+        }
+
+        /// <summary>Runs a script's method; what it throws is logged and the frame goes on, as in Unity.</summary>
+        public static void Invoke(MethodInfo method, Component component, object[] arguments)
+        {
+            try
+            {
+                method.Invoke(component, arguments);
+            }
+            catch (TargetInvocationException e)
+            {
+                LogException(e.InnerException);
+            }
+        }
+
+        public static void LogException(Exception e)
+        {
+            Console.WriteLine("Exception: " + e);
         }
 
         public static void StopCoroutines(Component owner)

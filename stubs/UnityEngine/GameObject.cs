@@ -134,8 +134,8 @@ namespace UnityEngine
                 var method = Engine.FindMessage(component.GetType(), methodName);
                 if (method == null) continue;
                 var parameters = method.GetParameters();
-                if (parameters.Length == 0) method.Invoke(component, null);
-                else method.Invoke(component, new[] { value ?? (parameters[0].ParameterType.IsValueType ? Activator.CreateInstance(parameters[0].ParameterType) : null) });
+                if (parameters.Length == 0) Engine.Invoke(method, component, null);
+                else Engine.Invoke(method, component, new[] { value ?? (parameters[0].ParameterType.IsValueType ? Activator.CreateInstance(parameters[0].ParameterType) : null) });
             }
         }
 

@@ -71,15 +71,10 @@ namespace Reading.Tests
             Play("tap PlayButton", "wait 4", "tap " + button);
         }
 
-        /// <summary>The hidden touch in the editor: one click in the main menu's bottom-left corner shows the cheat buttons.</summary>
+        /// <summary>The hidden gesture: four fingers in the main menu's four corners show the cheat buttons.</summary>
         protected static void RevealCheatButtons()
         {
-            UnityEngine.Application.isEditor = true;
-            Input.mousePosition = new Vector3(5, 5);
-            Input.MouseButtonsDown[0] = true;
-            Scene.Wait(Scene.FrameSeconds);
-            Input.MouseButtonsDown[0] = false;
-            UnityEngine.Application.isEditor = false;
+            Play("touch 5 5 5 1530 2043 1530 2043 5");
         }
 
         /// <summary>On the baseball page: waits for a ball with (or without) the asked word and taps it.</summary>

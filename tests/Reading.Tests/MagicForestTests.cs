@@ -51,6 +51,7 @@ namespace Reading.Tests
             }
             Play("wait 3.5");
             Assert.Contains("Sound: act5/cauldron mixing", log);
+            Assert.DoesNotContain("act5/act5_intro_L", log);
             Assert.True(Application.Current is Application app && app.RealFireworks.Any(fireworks => fireworks.enableEmission));
             WaitFor(() => CurrentPage == "WorkshopPage");
             Assert.Equal("1:5", Application.AppOptions.RewardsAssembleInfo);

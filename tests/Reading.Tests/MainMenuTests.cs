@@ -1,8 +1,11 @@
 using System;
+using System.Linq;
 using Assets.CyneTec.Unity3D.Pages;
 using Example;
 using reading.Scripts;
+using UnityEngine;
 using Xunit;
+using Application = reading.Scripts.Application;
 
 namespace Reading.Tests
 {
@@ -72,17 +75,29 @@ namespace Reading.Tests
             Assert.Equal("MoreGamesPage", CurrentPage);
             Play("tap MoreGames_sightWords");
             Assert.Contains("Device: show app sightWords.full in the store", TakeLog());
-            Application.NavigationController.GoBack();
+            Play("tap HomeButton");
+            Assert.Equal("MainMenuPage", CurrentPage);
             Play("tap MoreGamesButton");
             Assert.Single(Scene.Find("MoreGamesPage").GetComponentsInChildren<Assets.CyneTec.Unity3D.NGUI.MoreGames.UIMoreGames>(true));
         }
 
         [Fact]
-        public void TheHiddenCornerTouchShowsTheCheatButtons()
+        public void FourFingersInTheCornersShowThePagesCheatButtonsAndACheatGivesThePart()
         {
+            new OptionsProvider().RewardsAssembleInfo = "1:";
             Start();
+            Func<GameObject[]> cheats = () => Resources.FindObjectsOfTypeAll(typeof(GameObject)).Cast<GameObject>()
+                .Where(go => go.name == "CheatButton" && go.activeSelf).ToArray();
+            Play("touch 5 5 5 1530 2043 1530 1000 5");
+            Assert.Empty(cheats());
+
             RevealCheatButtons();
-            Assert.NotNull(Scene.Find("CheatButton"));
+            Assert.Equal(7, cheats().Length);
+            Play("tap PlayButton", "wait 4", "tap LearnToBlendButton", "tap CheatButton");
+            Assert.Equal("WorkshopPage", CurrentPage);
+            Assert.Equal("1:1", Application.AppOptions.RewardsAssembleInfo);
+            Play("wait 2.5");
+            Assert.NotNull(Scene.Find("NewPart"));
         }
     }
 }

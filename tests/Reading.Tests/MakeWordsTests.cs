@@ -4,6 +4,7 @@ using Assets.CyneTec.Unity3D.NGUI.ProgressTools;
 using Example;
 using NGUI.Scripts.UI;
 using reading.Scripts;
+using reading.Scripts.Models.MakeWords;
 using Xunit;
 
 namespace Reading.Tests
@@ -44,7 +45,10 @@ namespace Reading.Tests
             Assert.Contains("Sound: Unsuccess/try_again_", TakeLog());
 
             TurnUnknownCubes(word);
-            Play("tap SubmitButton", "wait 6");
+            var turned = Scene.Find("Cube#1").GetComponent<Cube3D>().AngleY;
+            Play("tap SubmitButton", "drag Cube#1 -1 0");
+            Assert.Equal(turned, Scene.Find("Cube#1").GetComponent<Cube3D>().AngleY);
+            Play("wait 6");
             var log = TakeLog();
             var sounds = log.Replace("\r", "").Split('\n').Where(line => line.StartsWith("Sound: ")).ToList();
             Assert.Equal(word.Select(letter => "Sound: " + letter), sounds.Take(word.Length));

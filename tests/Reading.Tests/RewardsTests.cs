@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Assets.CyneTec.Unity3D.HandHint.Tap;
 using Assets.CyneTec.Unity3D.NativePlugins;
 using Example;
@@ -42,6 +43,15 @@ namespace Reading.Tests
 
             Start();
             Assert.Equal("2", RewardsDataManager.Instance.CurrentReward.Id);
+        }
+
+        [Fact]
+        public void PlayTappedDuringTheGarageIntroLeavesOnlyOnce()
+        {
+            StartWith(null);
+            Play("tap GoSelectToysButton", "wait 5");
+            Assert.Equal("SelectToyPage", CurrentPage);
+            Assert.Single(Regex.Matches(TakeLog(), "Page: SelectToyPage"));
         }
 
         [Fact]
@@ -140,6 +150,8 @@ namespace Reading.Tests
             Assert.Contains("Sound: rewards/Hint_roomBackyard", TakeLog());
             Play("tap GoToBackyardButton", "wait 1.2");
             Assert.Equal(1690, Scene.Find("PageLayout").transform.localPosition.x);
+            Play("drag Backyard -0.5 0", "wait 1.2");
+            Assert.Equal(0, Scene.Find("PageLayout").transform.localPosition.x);
 
             Play("tap ResetButton", "tap CancelButton");
             Assert.Null(Scene.Find("TextPopup"));
