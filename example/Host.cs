@@ -2,14 +2,16 @@ using System;
 using System.Globalization;
 using System.Linq;
 using Assets.CyneTec.Unity3D.Pages;
+using NGUI.Scripts.Internal;
 using UnityEngine;
 
 namespace Example
 {
     /// <summary>
     /// The player's input, one line a command, as NGUI would deliver a phone's touches:
-    /// tap NAME, drag NAME X Y, drop NAME TARGET, touch X Y [X Y ...], wait SECONDS, show. NAME#N
-    /// is the Nth active object of that name, oldest first.
+    /// tap NAME, drag NAME X Y, drop NAME TARGET, touch X Y [X Y ...], wait SECONDS, show (the page
+    /// and its active objects but the transparent ones). NAME#N is the Nth active object of that
+    /// name, oldest first.
     /// </summary>
     public static class Host
     {
@@ -118,7 +120,8 @@ namespace Example
             Console.WriteLine("Page: " + (page == null ? "(none)" : page.name));
             if (page == null) return;
             var names = page.gameObject.GetComponentsInChildren<Transform>(false)
-                .Where(t => t != page.transform).Select(t => t.name);
+                .Where(t => t != page.transform && (t.GetComponent<UIWidget>() == null || t.GetComponent<UIWidget>().alpha > 0))
+                .Select(t => t.name);
             Console.WriteLine("Active: " + string.Join(", ", names));
         }
     }

@@ -52,7 +52,7 @@ namespace Example
             page.GrayscaleMaterial = new Material();
             page.GoToGaragePartButton = Button<UIButtonSimple>(pageObject, "GoToGarageButton");
             page.GoToBackyardPartButton = Button<UIButtonSimple>(pageObject, "GoToBackyardButton");
-            page.TapHintHand = Hand<TapHandHint>(pageObject);
+            page.TapHintHand = ActiveTapHand(pageObject);
             page.PointerManipulationReporter = pageObject.AddComponent<PointerManipulationReporter>();
             return page;
         }
@@ -78,7 +78,7 @@ namespace Example
             page.Toys = toys.ToArray();
             page.PlayButton = Button<UIButtonSimple>(pageObject, "PlayButton");
             page.ResetButton = Button<UIButtonLockable>(pageObject, "ResetButton");
-            page.TapButtonHintHand = Hand<TapHandHint>(pageObject);
+            page.TapButtonHintHand = ActiveTapHand(pageObject);
             page.SwipeHintHand = Hand<SwipeHandHint>(pageObject);
             page.CheatButton2 = Button<UIButtonSimple>(pageObject, "CheatButton");
             page.CheatButton2.gameObject.SetActive(false);
@@ -164,6 +164,19 @@ namespace Example
             var hand = Child(parent, typeof(T).Name, false);
             hand.AddComponent<UISprite>();
             return hand.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// A tap hand whose object stays active, for the hint timers that live on it: hidden, it
+        /// is only transparent.
+        /// </summary>
+        private static TapHandHint ActiveTapHand(GameObject parent)
+        {
+            var hand = Hand<TapHandHint>(parent);
+            hand.InactiveIfNotVisible = false;
+            hand.GetComponent<UISprite>().alpha = 0;
+            hand.gameObject.SetActive(true);
+            return hand;
         }
     }
 }

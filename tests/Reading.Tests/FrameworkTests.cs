@@ -120,7 +120,7 @@ namespace Reading.Tests
         }
 
         [Fact]
-        public void GoBackClosesThePopupFirstThenReturnsToThePageBeneath()
+        public void GoBackClosesThePopupAtOnceThenReturnsToThePageBeneathInTheNextFrame()
         {
             Start();
             Play("tap PlayButton");
@@ -134,6 +134,8 @@ namespace Reading.Tests
 
             Application.NavigationController.GoBack();
             Assert.Equal(0, NavigationControllerBase.CurrentPageIndex);
+            Assert.NotNull(Scene.Find("GaragePage"));
+            Scene.Wait(Scene.FrameSeconds);
             Assert.NotNull(Scene.Find("MainMenuPage"));
             Assert.Null(Scene.Find("GaragePage"));
         }

@@ -47,9 +47,14 @@ namespace Reading.Tests
             return text;
         }
 
+        /// <summary>The page on top of the stack, once its transition has shown it.</summary>
         protected static string CurrentPage
         {
-            get { return NavigationControllerBase.Pages[NavigationControllerBase.CurrentPageIndex].name; }
+            get
+            {
+                var page = NavigationControllerBase.Pages[NavigationControllerBase.CurrentPageIndex];
+                return page.gameObject.activeSelf ? page.name : null;
+            }
         }
 
         /// <summary>Runs frames until the condition holds, failing after the given time.</summary>

@@ -55,7 +55,10 @@ namespace Reading.Tests
             Assert.True(Application.Current is Application app && app.RealFireworks.Any(fireworks => fireworks.enableEmission));
             WaitFor(() => CurrentPage == "WorkshopPage");
             Assert.Equal("1:5", Application.AppOptions.RewardsAssembleInfo);
-            Play("wait 2.5", "drop NewPart Place5");
+            Play("wait 2.5");
+            log = TakeLog();
+            Assert.DoesNotContain("Sound: act5/", log.Substring(log.IndexOf("Page: WorkshopPage")));
+            Play("drop NewPart Place5");
             WaitFor(() => CurrentPage == "GameMenuPage");
         }
     }

@@ -111,6 +111,35 @@ namespace Reading.Tests
         }
 
         [Fact]
+        public void WithEveryToyBuiltHomeLeadsToTheGameMenuAndAfterAResetTheMainMenuStaysBeneath()
+        {
+            var options = new OptionsProvider();
+            options.RewardsAssembleInfo = "4:1,2,3,5,6";
+            options.RewardsGarageList = "1,2,3";
+            DeviceNativePlugin.SetPaidForTest(true);
+            Start();
+            RevealCheatButtons();
+            Play("tap PlayButton", "wait 4", "tap GoSelectToysButton", "tap BaseballButton", "tap CheatButton", "wait 2.5", "drop NewPart Place4");
+            WaitFor(() => CurrentPage == "GaragePage");
+            Play("tap GoSelectToysButton", "tap HomeButton");
+            Assert.Equal("GameMenuPage", CurrentPage);
+
+            Play("tap HomeButton", "tap PlayButton");
+            Func<TapHandHint> hand = () => Scene.Find("TapHandHint").GetComponent<TapHandHint>();
+            WaitFor(() => hand().IsAnimating, 10);
+            TakeLog();
+            Play("tap GoSelectToysButton", "wait 1");
+            Assert.Single(Regex.Matches(TakeLog(), "Page: "));
+            Play("tap ResetButton", "tap OkButton");
+            Assert.Null(Scene.Find("TextPopup"));
+            Assert.Equal("", Application.AppOptions.RewardsGarageList);
+            Play("tap Blueprint1");
+            WaitFor(() => hand().IsAnimating, 5);
+            Play("tap PlayButton", "tap HomeButton");
+            Assert.Equal("MainMenuPage", CurrentPage);
+        }
+
+        [Fact]
         public void AFinishedCycleGivesItsPieceOnceAndThenOnlyReminds()
         {
             StartWith("1:", paid: true);

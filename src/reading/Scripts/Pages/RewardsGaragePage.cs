@@ -97,6 +97,14 @@ namespace reading.Scripts.Pages
 
             PointerManipulationReporter.Manipulated += OnManipulateReport;
 
+            // Added once, so one tap navigates once however often the garage is entered.
+            GoSelectToysButton.GetComponent<UIButtonSimple>().Click += (object sender, EventArgs args) =>
+            {
+                EntryPointBase.NavigationController.NavitageTo(_nextPage);
+
+                RemovePagesToMain();
+            };
+
             GoToGaragePartButton.Click += (sender, args) =>
             {
                 AnimateToGarage(TimeSpan.Zero);
@@ -523,15 +531,6 @@ namespace reading.Scripts.Pages
 
         void PlayIntro()
         {
-            // A new Click handler is attached on every intro. Entering repeatedly adds more
-            // navigation handlers to the same button.
-            GoSelectToysButton.GetComponent<UIButtonSimple>().Click += (object sender, EventArgs args) =>
-            {
-                EntryPointBase.NavigationController.NavitageTo(_nextPage);
-
-                RemovePagesToMain();
-            };
-
             Tommy.Wave();
 
             // The voice intro plays only once per page instance and is skipped when the garage is

@@ -102,6 +102,7 @@ namespace reading.Scripts.Pages
                                   ResetToys();
                                   // The flag is set only after ResetToys has finished.
                                   Application.AppOptions.RewardsWasResetted = true;
+                                  EntryPointBase.NavigationController.GoBack();
                               };
         }
 

@@ -31,6 +31,12 @@ namespace Assets.CyneTec.Unity3D.Application
             Options = CreateOptions();
         }
 
+        /// <summary>The page changes asked for since the last frame run now.</summary>
+        private void Update()
+        {
+            NavigationController.ShowPendingPages();
+        }
+
         /// <summary>The game's own settings store.</summary>
         protected abstract OptionsProviderBase CreateOptions();
     }

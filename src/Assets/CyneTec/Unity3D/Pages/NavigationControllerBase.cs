@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Assets.CyneTec.Unity3D.NGUI.Pages;
 
@@ -5,13 +6,16 @@ namespace Assets.CyneTec.Unity3D.Pages
 {
     /// <summary>
     /// The page stack. Pages[0] is the bottom page and Pages[CurrentPageIndex] the one shown.
-    /// Navigating hides the old page and shows the new one at once, so callers can edit the stack
-    /// right after a call.
+    /// Navigating changes the stack at once, so callers can edit it right after a call; the page
+    /// transition (OnNavigatedFrom, hiding and showing, OnNavigatedTo and the Completed hooks) runs
+    /// in the next frame, when the entry point calls ShowPendingPages.
     /// </summary>
     public class NavigationControllerBase
     {
         public static List<PageBase> Pages = new List<PageBase>();
         public static int CurrentPageIndex = -1;
+
+        private readonly Queue<Action> _pendingTransitions = new Queue<Action>();
 
         public NavigationControllerBase()
         {
@@ -27,13 +31,12 @@ namespace Assets.CyneTec.Unity3D.Pages
         public void NavitageTo(PageBase page, object arg = null)
         {
             var from = ActivPage();
-            if (from != null) from.OnNavigatedFrom();
             Pages.Add(page);
             CurrentPageIndex = Pages.Count - 1;
-            Show(from, page, arg);
+            _pendingTransitions.Enqueue(() => Show(from, page, arg));
         }
 
-        /// <summary>Closes the active page's newest popup, or else returns to the page beneath.</summary>
+        /// <summary>Closes the active page's newest popup at once, or else returns to the page beneath.</summary>
         public void GoBack()
         {
             var from = ActivPage();
@@ -44,14 +47,21 @@ namespace Assets.CyneTec.Unity3D.Pages
                 return;
             }
             if (CurrentPageIndex == 0) return;
-            from.OnNavigatedFrom();
             Pages.RemoveAt(CurrentPageIndex);
             CurrentPageIndex--;
-            Show(from, ActivPage(), null);
+            var to = ActivPage();
+            _pendingTransitions.Enqueue(() => Show(from, to, null));
+        }
+
+        /// <summary>Runs the page transitions asked for since the last frame, in order.</summary>
+        public void ShowPendingPages()
+        {
+            while (_pendingTransitions.Count > 0) _pendingTransitions.Dequeue()();
         }
 
         private static void Show(PageBase from, PageBase to, object arg)
         {
+            if (from != null) from.OnNavigatedFrom();
             if (from != null && from != to) from.gameObject.SetActive(false);
             to.gameObject.SetActive(true);
             UnityEngine.Debug.Log("Page: " + to.name);
