@@ -26,7 +26,10 @@ namespace Example
                 case "tap":
                     var tapped = Touchable(words[1]);
                     if (tapped == null) return;
+                    PutFinger(tapped.transform.position);
                     tapped.SendMessage("OnPress", true);
+                    Time.Step(Scene.FrameSeconds);
+                    Input.touches = new Touch[0];
                     tapped.SendMessage("OnPress", false);
                     tapped.SendMessage("OnClick");
                     break;
