@@ -65,12 +65,13 @@ namespace Reading.Tests
         }
 
         /// <summary>
-        /// Starts with toy 1 chosen and none of its parts, in the lite build or, with paid (the
-        /// store set paid by the test itself), the full one, and opens the activity from the game menu.
+        /// Starts with toy 1 chosen and none of its parts (or those given), in the lite build or,
+        /// with paid (the store set paid by the test itself), the full one, and opens the activity
+        /// from the game menu.
         /// </summary>
-        protected void OpenActivity(string button, bool paid = false)
+        protected void OpenActivity(string button, bool paid = false, string assembleInfo = "1:")
         {
-            new OptionsProvider().RewardsAssembleInfo = "1:";
+            new OptionsProvider().RewardsAssembleInfo = assembleInfo;
             DeviceNativePlugin.SetPaidForTest(paid);
             Start();
             Play("tap PlayButton", "wait 4", "tap " + button);

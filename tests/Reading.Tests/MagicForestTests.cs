@@ -19,6 +19,38 @@ namespace Reading.Tests
                 .First(rock => correct.Contains(Scene.Find(rock).GetComponent<Rock>().Letter) == right);
         }
 
+        /// <summary>Fills the four pots with right letters and pours them; gives their family.</summary>
+        private string FillAndPourThePots()
+        {
+            var family = Scene.Find("Pot1").GetComponent<Pot>().WordLabel.text.Substring(1);
+            for (int pot = 1; pot <= 4; pot++) Play("drop " + RockFor(family, true) + " Pot" + pot, "wait 3");
+            for (int pot = 1; pot <= 4; pot++)
+            {
+                Play("drop Pot" + pot + " Cauldron");
+                WaitFor(() => Scene.Find("Pot" + pot).GetComponent<Pot>().CurrentState == PotStates.Returned);
+            }
+            return family;
+        }
+
+        [Fact]
+        public void BetweenFamiliesTheWizardNamesTheFamilyOfTheNewPots()
+        {
+            OpenActivity("MagicForestButton", paid: true, assembleInfo: "1:5");
+            Play("wait 10");
+            FillAndPourThePots();
+            WaitFor(() => CurrentPage == "WorkshopPage");
+            WaitFor(() => CurrentPage == "GameMenuPage");
+
+            Play("tap MagicForestButton", "wait 10");
+            var family = FillAndPourThePots();
+            TakeLog();
+            Play("wait 20");
+            var log = TakeLog();
+            var next = Scene.Find("Pot1").GetComponent<Pot>().WordLabel.text.Substring(1);
+            Assert.Contains("Sound: act5/act5_family_" + next, log);
+            Assert.DoesNotContain("act5_family_" + family, log);
+        }
+
         [Fact]
         public void RightLettersFillThePotsAndPouringThemIntoTheCauldronEndsTheRound()
         {

@@ -34,15 +34,18 @@ namespace Reading.Tests
         public void RightLettersCompleteTheWordsAndTheAssembledRocketBlastsOff()
         {
             OpenRocket();
+            Play("wait 3", "tap LetterTile1", "wait 1");
             Assert.StartsWith("_", Scene.Find("RocketPart1").GetComponentInChildren<UILabel>().text);
             Play("drop " + Tile(1, false) + " RocketPart1", "wait 1");
             Assert.Contains("Sound: Unsuccess/try_again_", TakeLog());
             Assert.Equal(3, Enumerable.Range(1, 3).Count(i => Scene.Find("LetterTile" + i) != null));
 
             AttachLetters();
+            Play("wait 20");
+            var log = TakeLog();
             var word = Scene.Find("RocketPart1").GetComponent<RocketPart>().Word;
-            Assert.Contains("Sound: shared/act4_5_6_word_" + word, TakeLog());
-            Play("wait 3");
+            Assert.Contains("Sound: shared/act4_5_6_word_" + word, log);
+            Assert.DoesNotContain("Exception", log);
             for (int sequence = 0; sequence < 3; sequence++)
             {
                 var part = Enumerable.Range(1, 3).First(i => Scene.Find("RocketPart" + i).GetComponent<RocketPart>().SequenceId == sequence);

@@ -18,6 +18,20 @@ namespace Reading.Tests
         }
 
         [Fact]
+        public void UntouchedTheFirstAnimalHintsTheLettersAt10SecondsAndTheCornerAt17()
+        {
+            OpenActivity("TryReadingButton");
+            Play("wait 9.5");
+            Assert.DoesNotContain("act2/act2_hintTapLetters", TakeLog());
+            Play("wait 1");
+            Assert.Contains("Sound: act2/act2_hintTapLetters", TakeLog());
+            Play("wait 5.5");
+            Assert.Null(Scene.Find("TapHandHint"));
+            Play("wait 1");
+            Assert.NotNull(Scene.Find("TapHandHint"));
+        }
+
+        [Fact]
         public void PickingTheHeadThenTheHelmetSendsTheAnimalAwayAndEarnsAPart()
         {
             OpenActivity("TryReadingButton");

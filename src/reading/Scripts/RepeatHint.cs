@@ -14,15 +14,14 @@ namespace reading.Scripts
         private Func<TimeSpan> _actionWithLength;
         private DispatcherTimer _dt;
         private readonly int _maxRepeatCount;
+        private readonly TimeSpan _firstIntervalValue;
         private readonly int _firstPlayCount;
         private int _currentRepeatCount;
 
 
         /// <param name="actionWithLength">In this method are responsibility to start play hint sound. Return length only. without wait.</param>
-        /// <param name="firstPlayCount">How many hints wait firstInterval; the later ones wait regularInterval.</param>
-        public RepeatHint(GameObject parentGo, TimeSpan firstInterval, TimeSpan regularInterval, int maxRepeatCount, Func<TimeSpan> actionWithLength, int firstPlayCount = 1)
+        public RepeatHint(GameObject parentGo, TimeSpan firstInterval, TimeSpan regularInterval, int maxRepeatCount, Func<TimeSpan> actionWithLength)
         {
-            _firstPlayCount = firstPlayCount;
             _firstInterval = firstInterval;
             _regularInterval = regularInterval;
             _maxRepeatCount = maxRepeatCount;
@@ -48,9 +47,21 @@ namespace reading.Scripts
 
                 // The next wait counts from the start of the clip, so adding its length keeps the
                 // pause after it ends; 2 s regular plus a 3 s clip gives 5 s.
-                _dt.Interval = (_currentRepeatCount < _firstPlayCount ? _firstInterval : _regularInterval) + _actionWithLength();
+                _dt.Interval = (_currentRepeatCount < _firstPlayCount ? _firstIntervalValue : _regularInterval) + _actionWithLength();
                 _dt.Begin();
             };
+        }
+
+        /// <summary>
+        /// A hint that repeats until Stop: the first hint waits timeInterval (or the wait that
+        /// StartWithFirstInterval gives), the ones after it up to the firstPlayCount-th wait
+        /// firstIntervalValue, and later ones timeInterval again.
+        /// </summary>
+        public RepeatHint(GameObject parentGo, TimeSpan timeInterval, TimeSpan firstIntervalValue, Func<TimeSpan> hintAction, int firstPlayCount)
+            : this(parentGo, timeInterval, timeInterval, int.MaxValue, hintAction)
+        {
+            _firstIntervalValue = firstIntervalValue;
+            _firstPlayCount = firstPlayCount;
         }
 
         public void Start()

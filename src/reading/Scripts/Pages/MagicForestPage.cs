@@ -326,11 +326,11 @@ namespace reading.Scripts.Pages
 				if (_currentVoiceIndex>Int32.MaxValue-1)
 					_currentVoiceIndex = 0;
 
-				PlayShortIntro();
-				// Runs after the index has advanced, so PlayShortIntro picks the next intro
-				// variant.
 				TurnRocks(false);
 				ShowNextRound();
+				// Runs after the index has advanced, so PlayShortIntro picks the next intro
+				// variant, and after ShowNextRound, so it names the new pots' family.
+				PlayShortIntro();
 
 			});
 

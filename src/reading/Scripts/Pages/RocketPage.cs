@@ -342,9 +342,11 @@ namespace reading.Scripts.Pages
 		private void InitAndStartRepeatLettersHint(TimeSpan firstInterval, Action callback = null)
 		{
 			// Hints repeat every 14 s; the first three use the short interval and each shows for 5
-			// s. Any earlier repeater in the field is replaced, not stopped.
-			_repeatLettersHintHand = new RepeatHint(gameObject, regularInterval: TimeSpan.FromSeconds(14),
-				firstInterval: TimeSpan.FromSeconds(8), firstPlayCount: 3, maxRepeatCount: int.MaxValue, actionWithLength: () =>
+			// s. An earlier repeater in the field is stopped before it is replaced.
+			if (_repeatLettersHintHand != null)
+				_repeatLettersHintHand.Stop();
+			_repeatLettersHintHand = new RepeatHint(gameObject, timeInterval: TimeSpan.FromSeconds(14),
+				firstIntervalValue: TimeSpan.FromSeconds(8), firstPlayCount: 3, hintAction: () =>
 				{
 					InitAndShowLettersHintHand();
 					if (callback != null) callback();
@@ -391,8 +393,8 @@ namespace reading.Scripts.Pages
 
 		private void InitRepeatAssembleHintHand()
 		{
-			_repeatAssembleHintHand = new RepeatHint(gameObject, regularInterval: TimeSpan.FromSeconds(10),
-				firstInterval: TimeSpan.FromSeconds(10), firstPlayCount: 3, maxRepeatCount: int.MaxValue, actionWithLength: () =>
+			_repeatAssembleHintHand = new RepeatHint(gameObject, timeInterval: TimeSpan.FromSeconds(10),
+				firstIntervalValue: TimeSpan.FromSeconds(10), firstPlayCount: 3, hintAction: () =>
 				{
 					InitAndShowAssembleHintHand();
 					return TimeSpan.FromSeconds(4);

@@ -167,10 +167,10 @@ namespace reading.Scripts.Pages
 			// Here the per-call delay is the repeat interval, and the first three hints are 8 s
 			// apart. The hand taps from a point 40% closer to the origin than the correct corner.
 			_repeatCornerHint = new RepeatHint(gameObject,
-											   regularInterval: firstDelay, 
-											   firstInterval: TimeSpan.FromSeconds(8), 
-											   firstPlayCount: 3, maxRepeatCount: int.MaxValue,
-											   actionWithLength: () =>
+											   timeInterval: firstDelay, 
+											   firstIntervalValue: TimeSpan.FromSeconds(8), 
+											   firstPlayCount: 3,
+											   hintAction: () =>
 												{
 													StopLettersHint();
 													TapHandHint.Init(correctCorner.position - new Vector3(correctCorner.position.x * .4f, correctCorner.position.y * .4f), correctCorner.position, TimeSpan.FromSeconds(1), toFadeOut: false);
