@@ -121,7 +121,7 @@ namespace Reading.Tests
             RevealCheatButtons();
             Play("tap PlayButton", "wait 4", "tap GoSelectToysButton", "tap BaseballButton", "tap CheatButton", "wait 2.5", "drop NewPart Place4");
             WaitFor(() => CurrentPage == "GaragePage");
-            Play("tap GoSelectToysButton", "tap HomeButton");
+            Play("wait 6", "tap GoSelectToysButton", "tap HomeButton");
             Assert.Equal("GameMenuPage", CurrentPage);
 
             Play("tap HomeButton", "tap PlayButton");
