@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs an action after a delay on a DispatcherTimer added to the object, so destroying the
-/// object's timers cancels it.
+/// object's timers cancels it. Switching the object off destroys the timer, so the action never
+/// runs on a later activation.
 /// </summary>
 public static class GameObjectDelayExtensions
 {
@@ -12,6 +13,7 @@ public static class GameObjectDelayExtensions
     {
         var timer = go.AddComponent<DispatcherTimer>();
         timer.Interval = delay;
+        timer.DestroyOnDisable = true;
         timer.Tick += (sender, args) =>
         {
             UnityEngine.Object.Destroy(timer);

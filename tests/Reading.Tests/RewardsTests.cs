@@ -110,8 +110,11 @@ namespace Reading.Tests
             Assert.Equal("SelectToyPage", CurrentPage);
         }
 
-        [Fact]
-        public void WithEveryToyBuiltHomeLeadsToTheGameMenuAndAfterAResetTheMainMenuStaysBeneath()
+        /// <summary>
+        /// In the full version, with every toy but the last built, attaches its last part and
+        /// waits for the garage in new-toy mode.
+        /// </summary>
+        private void BuildTheLastToy()
         {
             var options = new OptionsProvider();
             options.RewardsAssembleInfo = "4:1,2,3,5,6";
@@ -121,6 +124,12 @@ namespace Reading.Tests
             RevealCheatButtons();
             Play("tap PlayButton", "wait 4", "tap GoSelectToysButton", "tap BaseballButton", "tap CheatButton", "wait 2.5", "drop NewPart Place4");
             WaitFor(() => CurrentPage == "GaragePage");
+        }
+
+        [Fact]
+        public void WithEveryToyBuiltHomeLeadsToTheGameMenuAndAfterAResetTheMainMenuStaysBeneath()
+        {
+            BuildTheLastToy();
             Play("wait 6", "tap GoSelectToysButton", "tap HomeButton");
             Assert.Equal("GameMenuPage", CurrentPage);
 
@@ -137,6 +146,16 @@ namespace Reading.Tests
             WaitFor(() => hand().IsAnimating, 5);
             Play("tap PlayButton", "tap HomeButton");
             Assert.Equal("MainMenuPage", CurrentPage);
+        }
+
+        [Fact]
+        public void PlayBeforeTheNewToyIsPresentedLeavesNoPresentationForTheNextVisit()
+        {
+            BuildTheLastToy();
+            Play("tap GoSelectToysButton", "tap HomeButton", "tap GarageButton", "wait 3");
+            Assert.DoesNotContain("Exception:", TakeLog());
+            Assert.NotNull(Scene.Find("GarageToy4"));
+            Assert.NotNull(Scene.Find("GarageToy1"));
         }
 
         [Fact]
