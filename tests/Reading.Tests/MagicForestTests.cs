@@ -4,6 +4,8 @@ using Example;
 using reading.Scripts;
 using reading.Scripts.Models;
 using reading.Scripts.Models.MagicForest;
+using reading.Scripts.Models.MagicForest.DebugTool;
+using UnityEngine;
 using Xunit;
 using Application = reading.Scripts.Application;
 
@@ -49,6 +51,19 @@ namespace Reading.Tests
             var next = Scene.Find("Pot1").GetComponent<Pot>().WordLabel.text.Substring(1);
             Assert.Contains("Sound: act5/act5_family_" + next, log);
             Assert.DoesNotContain("act5_family_" + family, log);
+        }
+
+        [Fact]
+        public void AVerticalAngleZoneHoldsThePointsLeftOfItsVerticalLineAndAboveItsHorizontalOne()
+        {
+            Start();
+            var zone = new GameObject("Zone").AddComponent<VerticalAngle>();
+            zone.StartPoint = new Vector2(100, 0);
+            zone.AngleRight = 90;
+            Scene.Wait(0.1f);
+            Assert.True(zone.ContainsPoint(new Vector2(50, 10)));
+            Assert.False(zone.ContainsPoint(new Vector2(150, 10)));
+            Assert.False(zone.ContainsPoint(new Vector2(50, -10)));
         }
 
         [Fact]

@@ -251,7 +251,8 @@ namespace reading.Scripts.Models.MagicForest.DebugTool
             _angleLeft = AngleLeft;
             _angleRight = AngleRight;
 
-            _showDebugLines = ShowDebugContours;
+            // Differs from ShowDebugContours, so the first Update works out the lines.
+            _showDebugLines = !ShowDebugContours;
         }
 
         // Update is called once per frame
@@ -269,13 +270,13 @@ namespace reading.Scripts.Models.MagicForest.DebugTool
                 _angleRight = AngleRight;
                 _showDebugLines = ShowDebugContours;
 
-                // Multiples of 90 make the slope vertical or infinite; the line is stored as x =
-                // startPoint.x, with _kY 0 turning the test into 0 > x - startX, which keeps
-                // points left of it.
-                if (AngleLeft%90 == 0 || AngleLeft%-90 == 0)
+                // Multiples of 180 make the line vertical, with an infinite slope; the line is
+                // stored as x = startPoint.x, with _kY 0 turning the test into 0 > x - startX,
+                // which keeps points left of it.
+                if (AngleLeft%180 == 0 || AngleLeft%-180 == 0)
                 {
                     _k1 = 1;
-                    _l1 = _startPoint.x;
+                    _l1 = -_startPoint.x;
                     _kY1 = 0;
                 }
                 else
@@ -287,10 +288,10 @@ namespace reading.Scripts.Models.MagicForest.DebugTool
                     _kY1 = 1;
                 }
 
-                if (AngleRight%90 == 0 || AngleRight%-90 == 0)
+                if (AngleRight%180 == 0 || AngleRight%-180 == 0)
                 {
                     _k2 = 1;
-                    _l2 = _startPoint.x;
+                    _l2 = -_startPoint.x;
                     _kY2 = 0;
                 }
                 else
