@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Example;
 using NGUI.Scripts.UI;
 using reading.Scripts;
@@ -18,7 +19,7 @@ namespace Reading.Tests
         }
 
         [Fact]
-        public void UntouchedTheFirstAnimalHintsTheLettersAt10SecondsAndTheCornerAt17()
+        public void UntouchedTheFirstAnimalOfEachVisitHintsTheLettersOnceAt10SecondsAndTheCornerAt17()
         {
             OpenActivity("TryReadingButton");
             Play("wait 9.5");
@@ -29,6 +30,9 @@ namespace Reading.Tests
             Assert.Null(Scene.Find("TapHandHint"));
             Play("wait 1");
             Assert.NotNull(Scene.Find("TapHandHint"));
+
+            Play("tap HomeButton", "tap TryReadingButton", "wait 10.5");
+            Assert.Single(Regex.Matches(TakeLog(), "Sound: act2/act2_hintTapLetters"));
         }
 
         [Fact]

@@ -124,9 +124,8 @@ namespace reading.Scripts.Pages
 		private void ShowNextTask()
 		{
 			MakeNavigationButtonColorful();
-			// The index goes up before use, so after RestartGame sets it to 0 the first task shown
-			// is index 1, and index 0 is skipped on every pass. Passing the end reshuffles the
-			// list.
+			// The index goes up before use: InitGame leaves it at -1, so the first task shown is
+			// index 0. Passing the end reshuffles the list and starts again at index 0.
 			_currentTaskIndex++;
 			if (_currentTaskIndex >= _tasksCount)
 			{
@@ -164,8 +163,9 @@ namespace reading.Scripts.Pages
 		{
 			StopRepeatCornerHint();
 			var correctCorner = layout.CornersManager.GetCorrectCornerCoordinates(_currentAnimal);
-			// Here the per-call delay is the repeat interval, and the first three hints are 8 s
-			// apart. The hand taps from a point 40% closer to the origin than the correct corner.
+			// The per-call delay is the wait before the first hint and after the third, and the
+			// first three hints are 8 s apart. The hand taps from a point 40% closer to the origin
+			// than the correct corner.
 			_repeatCornerHint = new RepeatHint(gameObject,
 											   timeInterval: firstDelay, 
 											   firstIntervalValue: TimeSpan.FromSeconds(8), 
@@ -292,6 +292,7 @@ namespace reading.Scripts.Pages
 		{
 			_isFirstHeadsRun = _isFirstHelmetsRun = true;			
 			RestartGame();
+			_currentTaskIndex = -1;
 		}
 
 		private void RestartGame()
@@ -302,9 +303,10 @@ namespace reading.Scripts.Pages
 
 		private void StartTapLetterHint(TimeSpan delay)
 		{
+			// A fresh timer each call, so the handler of an earlier call never ticks again.
+			Destroy(_hintTapLetterTimer);
+			_hintTapLetterTimer = gameObject.AddComponent<Assets.CyneTec.Unity3D.Timer.DispatcherTimer>();
 			_hintTapLetterTimer.Interval = delay;
-			// A new handler is added on every call, so each call adds one more handler to the same
-			// timer.
 			_hintTapLetterTimer.Tick += (sender, args) =>
 			{
 				TapHandHint.Init(HeadsLayout.Letters[0].transform.position + new Vector3(0.2f, -0.2f), HeadsLayout.Letters[0].transform.position, TimeSpan.FromSeconds(1), toFadeOut: false);

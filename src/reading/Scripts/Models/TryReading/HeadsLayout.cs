@@ -30,11 +30,14 @@ namespace reading.Scripts.Models.TryReading
         private void ShowSkate()
         {
             var fullwidth = 0;
-            var lettersWidth = new int[3];
+            var lettersWidth = new int[Letters.Length];
 
-            foreach (var letter in Animal.Name)
+            for (var i = 0; i < Animal.Name.Length; i++)
             {
-                var i = Animal.Name.IndexOf(letter);
+                var letter = Animal.Name[i];
+                // Letters beyond the available Letter slots are neither measured nor placed.
+                if (i >= Letters.Length)
+                    break;
                 if (letter == 'm' || letter == 'w') // make wider letter
                     lettersWidth[i] = (int)(Letters[i].LetterWidget.width*1.5f);
                 else
@@ -45,9 +48,9 @@ namespace reading.Scripts.Models.TryReading
 
             float widthOffset = 0;
 
-            foreach (var letter in Animal.Name)
+            for (var i = 0; i < Animal.Name.Length; i++)
             {
-                var i = Animal.Name.IndexOf(letter);
+                var letter = Animal.Name[i];
                 // Letters beyond the available Letter slots are not placed.
                 if (i >= Letters.Length)
                     break;
