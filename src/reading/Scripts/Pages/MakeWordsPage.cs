@@ -187,7 +187,7 @@ namespace reading.Scripts.Pages {
             _cubesManager.StopAllAnimations();
             Camera3D.enabled = false;
             Canvas.Unload();
-            TapHandHint.Stop();
+            StopTapPictureHandHint();
         }
 
         private void ShowRepeatCubeHandHint(TimeSpan delay) {

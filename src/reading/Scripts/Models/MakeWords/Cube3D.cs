@@ -147,7 +147,7 @@ namespace reading.Scripts.Models.MakeWords
         }
 
         /// <summary>
-        /// The negative begin times start both animations partway through, and the 0.5 second gap
+        /// The storyboard waits the size of each negative begin time, and the 0.5 second gap
         /// chains the return swing after the 30 degree push. The _animationRun flag blocks dragging
         /// and snapping while the hint plays.
         /// </summary>
@@ -248,14 +248,14 @@ namespace reading.Scripts.Models.MakeWords
         }
 
         /// <summary>
-        /// Y is split into 90 degree sectors around each face angle. An exact 0 matches no branch,
-        /// so no snap happens and no CubeRotated event is raised.
+        /// Y is split into 90 degree sectors around each face angle; an exact 0 counts as the front
+        /// face.
         /// </summary>
         private void RotateToNearestFace()
         {
             var y = AngleY;
             Debug.Log("RotateToNearestFace: angle = " + y);
-            if ( y > 0 && y <= 45 || y > 315 && y <= 360) RotateToFace("frontFace");
+            if ( y >= 0 && y <= 45 || y > 315 && y <= 360) RotateToFace("frontFace");
             else if (y > 45 && y <= 135) RotateToFace("rightFace");
             else if (y > 135 && y <= 225) RotateToFace("backFace");
             else if (y > 225 && y <= 315) RotateToFace("leftFace");
@@ -341,12 +341,12 @@ namespace reading.Scripts.Models.MakeWords
         }
 
         /// <summary>
-        /// Only an exact integer Y that matches a side face counts. Mid-turn angles, and the 360
-        /// that a snap can end on, give an empty string.
+        /// Y is rounded to the nearest degree, with 360 read as 0, and must match a side face.
+        /// Mid-turn angles give an empty string.
         /// </summary>
         public string VisibleFaceString()
         {
-            var faceKey = _facesAnglesMap.FirstOrDefault(pair => pair.Value == (int) AngleY).Key;
+            var faceKey = _facesAnglesMap.FirstOrDefault(pair => pair.Value == (int) Math.Round(AngleY) % 360).Key;
             Debug.Log("faceKey = " + faceKey);
             if (string.IsNullOrEmpty(faceKey))
             {
