@@ -38,11 +38,12 @@ namespace reading.Scripts.Pages
 			};
 			Rocket.CompleteBuiltEvent += BlastOffAndShowAchievementIfNeed;
 			Rocket.RocketCrumbledEvent += VoiceInformAndRestartAgain;
-			// Block both kinds of touch so nothing is dragged while the rocket falls apart; the
-			// crumble handler turns them back on after its delay.
+			// Stop both hints and block both kinds of touch so nothing is dragged while the rocket
+			// falls apart; the crumble handler turns them back on after its delay.
 			Rocket.StartCrumbleEvent += () =>
 			{
 				StopLettersHintHand();
+				StopAssembleHintHand();
 				RocketPart.EnableTouches = DraggableLetter.EnableTouches = false;
 			};
 			

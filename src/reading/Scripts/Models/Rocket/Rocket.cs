@@ -385,7 +385,7 @@ namespace reading.Scripts.Models.Rocket
 		private void StartSmokeAnimation()
 		{
 			SmokeParticle.Play();
-			// A new Storyboard component is added on every crumble.
+			// A new Storyboard component is added on every crumble and removed once it completes.
 			var storyboard = gameObject.AddComponent<Storyboard>();
 			var animation = new DoubleAnimation()
 			{
@@ -406,7 +406,11 @@ namespace reading.Scripts.Models.Rocket
 			};
 
 			storyboard.Begin();
-			storyboard.Completed += (sender, args) => SmokeParticle.Stop();
+			storyboard.Completed += (sender, args) =>
+			{
+				SmokeParticle.Stop();
+				Destroy(storyboard);
+			};
 		}
 
 		public void AttachLetterToRocketPart(RocketPart rocketPart, string letter)

@@ -84,8 +84,7 @@ namespace reading.Scripts.Models.Rocket
 		{
 			base.OnPress(isDown);
 
-			// This reads the letter's touch flag, not this class's EnableTouches.
-			if(!DraggableLetter.EnableTouches)
+			if(!EnableTouches)
 				return;
 
 			if(Status != RocketPartStatus.ReadyToDrag)

@@ -162,7 +162,7 @@ namespace reading.Scripts.Models.Rocket
         private void Awake()
         {
             _timeStoryboard = gameObject.GetComponent<Storyboard>();
-            if (_timeStoryboard != null)
+            if (_timeStoryboard == null)
                 _timeStoryboard = gameObject.AddComponent<Storyboard>();
 
             LoadCurrentTimeBeforeCrumble();
@@ -220,7 +220,8 @@ namespace reading.Scripts.Models.Rocket
                     State = TimerState.Red;
                 }
             };
-            // Each start adds a new Storyboard component to this object.
+            // Each start replaces the last round's Storyboard component, stopped or finished by now.
+            Destroy(_timeStoryboard);
             _timeStoryboard = gameObject.AddComponent<Storyboard>();
             _timeStoryboard.Children.Add(doubleAnimation);
             // Time-out is reported only through the storyboard's completion.
@@ -263,7 +264,7 @@ namespace reading.Scripts.Models.Rocket
 
         /// <summary>
         /// Pulses the whole bar to 1.2× and back (AutoReverse) in 0.3 s, then runs onComplete. Each
-        /// call adds its own Storyboard component.
+        /// call adds its own Storyboard component, removed once it completes.
         /// </summary>
         private void ScaleAnimation(Action onComplete)
         {
@@ -284,6 +285,7 @@ namespace reading.Scripts.Models.Rocket
 
             scaleStoryboard.Completed += (sender, args) =>
             {
+                Destroy(scaleStoryboard);
                 if (onComplete != null)
                     onComplete.Invoke();
             };
