@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Linq;
 using Assets.CyneTec.Unity3D.NGUI.ProgressTools;
+using Assets.CyneTec.Unity3D.Timer;
 using Example;
 using NGUI.Scripts.UI;
 using reading.Scripts;
@@ -56,12 +57,13 @@ namespace Reading.Tests
             Assert.Contains("Sound: act3/paper page", log);
             Assert.NotEqual(word, WordShown());
             Assert.Equal(1, Scene.Find("ProgressBar").GetComponent<ProgressBar>().FilledCount);
+            var timers = Scene.Find("MakeWordsPage").GetComponents<DispatcherTimer>().Length;
 
-            for (int i = 0; i < 2; i++)
-            {
-                TurnUnknownCubes(WordShown());
-                Play("tap SubmitButton", "wait 6");
-            }
+            TurnUnknownCubes(WordShown());
+            Play("tap SubmitButton", "wait 6");
+            Assert.Equal(timers, Scene.Find("MakeWordsPage").GetComponents<DispatcherTimer>().Length);
+            TurnUnknownCubes(WordShown());
+            Play("tap SubmitButton", "wait 6");
             WaitFor(() => CurrentPage == "WorkshopPage");
             Assert.Equal(1, Application.AppOptions.MakeWords_CurrentRound);
             Assert.Equal("1:5", Application.AppOptions.RewardsAssembleInfo);

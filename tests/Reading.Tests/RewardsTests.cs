@@ -194,8 +194,8 @@ namespace Reading.Tests
             Assert.NotNull(Scene.Find("GarageToy1"));
             Assert.NotNull(Scene.Find("GarageToy3"));
             Assert.Null(Scene.Find("GarageToy2"));
-            Play("wait 2.2");
-            Assert.Contains("Sound: rewards/Hint_roomBackyard", TakeLog());
+            Play("wait 1", "tap HomeButton", "tap GarageButton", "wait 2.2");
+            Assert.Single(Regex.Matches(TakeLog(), "Sound: rewards/Hint_roomBackyard"));
             Play("tap GoToBackyardButton", "wait 1.2");
             Assert.Equal(1690, Scene.Find("PageLayout").transform.localPosition.x);
             Play("drag Backyard -0.5 0", "wait 1.2");

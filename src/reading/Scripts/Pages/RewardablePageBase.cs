@@ -50,8 +50,8 @@ namespace reading.Scripts.Pages {
         /// </summary>
         public void WinReward() {
             TryGiveRewardPiece();
-            NeedToShowAttachPiece = false;
-            if (_pieceId != "-1") {
+            // A finished cycle has given the piece already.
+            if (!NeedToShowAttachPiece && _pieceId != "-1") {
                 GiveRewardPiece();
                 NeedToShowAttachPiece = true;
             }
@@ -345,8 +345,10 @@ namespace reading.Scripts.Pages {
             }
             ProgressBar.FillProgress(progress, animateNewStars);
 
-            // The callback fires 1.28 seconds later, which leaves time for the star animation. The
-            // timer keeps ticking and is destroyed only in OnNavigatedFrom.
+            // The callback fires once, 1.28 seconds later, which leaves time for the star
+            // animation. An earlier update's timer is destroyed here, the last one in
+            // OnNavigatedFrom.
+            Destroy(_newStarDispatcherTimer);
             _newStarDispatcherTimer = gameObject.AddComponent<DispatcherTimer>();
             _newStarDispatcherTimer.Interval = TimeSpan.FromSeconds(1.28);
             _newStarDispatcherTimer.Begin();

@@ -90,7 +90,7 @@ namespace reading.Scripts.Pages
 
             _goToRoomHintTimer = gameObject.AddComponent<DispatcherTimer>();
             // The timer is kept alive across disable, because CancelAllAnimations and
-            // StopGoToRoomHint stop it by hand and it is reused on the next visit.
+            // StopGoToRoomHint stop it by hand; each hint replaces it with a fresh one.
             _goToRoomHintTimer.StopOnDisable = false;
             _goToRoomHintTimer.DestroyOnDisable = false;
             _goToRoomHintTimer.Interval = TimeSpan.FromSeconds(2);
@@ -388,11 +388,13 @@ namespace reading.Scripts.Pages
         void ShowGoToRoomHint()
         {
             // Each hint plays once per page instance. It only plays when the other room has
-            // something to see.
+            // something to see. A fresh timer each call, so the handler of an earlier call never
+            // ticks again.
+            Destroy(_goToRoomHintTimer);
+            _goToRoomHintTimer = gameObject.AddComponent<DispatcherTimer>();
+            _goToRoomHintTimer.Interval = TimeSpan.FromSeconds(2);
             if (_currentRoom == Room.Garage && !_goToBackyardHintPlayed && !IsBackjardEmpty)
             {
-                // Tick handlers are added on every call and never removed. Repeated calls
-                // therefore stack handlers on the one shared timer.
                 _goToRoomHintTimer.Tick += (sender, args) =>
                 {
                     _goToBackyardHintPlayed = true;

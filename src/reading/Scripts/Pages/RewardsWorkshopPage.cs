@@ -143,7 +143,7 @@ namespace reading.Scripts.Pages
                 // Passes "-1" as the part id because nothing is being attached.
                 Reward.DrawReward(reward, false, (-1).ToString());
             }
-            base.OnNavigatedFromCompleted();
+            base.OnNavigatedToCompleted();
         }
 
         public override void OnNavigatedFrom()

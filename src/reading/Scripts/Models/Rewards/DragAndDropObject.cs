@@ -102,8 +102,10 @@ namespace reading.Scripts.Models.Rewards
             base.OnPress(isDown);
             if (isDown)
             {
-                // Pressing again detaches the piece logically so it can be snapped anew.
+                // Pressing again detaches the piece logically so it can be snapped anew, and stops
+                // a return animation that is still running.
                 _attached = false;
+                CancelAllAnimations();
             }
             else
             {

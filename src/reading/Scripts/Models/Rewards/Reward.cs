@@ -205,8 +205,8 @@ namespace reading.Scripts.Models.Rewards
             if (currentRewardPart == null)
                 return;
 
-            // The piece's start position is its own slot; Update then keeps the destination on
-            // that same slot.
+            // The piece's slot is its destination (it starts at its InitialPosition); Update then
+            // keeps the destination on that same slot.
             var initPosition = PlacesParts[_currentReward.Parts.IndexOf(currentRewardPart)].transform.position;
 
             var scaleCoeff = Background.gameObject.transform.localScale.x;
