@@ -71,7 +71,7 @@ namespace Reading.Tests
                 Assert.Contains("Sound: Unsuccess/try_again_4", TakeLog());
                 Assert.StartsWith("_", Scene.Find("RocketPart1").GetComponentInChildren<UILabel>().text);
             }
-            Assert.Equal(30, Application.AppOptions.СurrentTimeToCrumble);
+            Assert.Equal(30, Application.AppOptions.CurrentTimeToCrumble);
         }
     }
 }

@@ -125,7 +125,7 @@ namespace reading.Scripts
         /// <summary>
         /// Defaults to 25 s, which is inside TimeBar's 10–45 s range.
         /// </summary>
-        public int СurrentTimeToCrumble
+        public int CurrentTimeToCrumble
         {
             get { return (int)GetValueOrDefault(CurrentTimeToCrumbleName, 25); }
             set { Save(CurrentTimeToCrumbleName, value); }

@@ -170,12 +170,12 @@ namespace reading.Scripts.Models.Rocket
 
         private void LoadCurrentTimeBeforeCrumble()
         {
-            _currentTimeBeforeCrumble = ((OptionsProvider)EntryPointBase.Options).СurrentTimeToCrumble;
+            _currentTimeBeforeCrumble = ((OptionsProvider)EntryPointBase.Options).CurrentTimeToCrumble;
         }
 
         private void SaveCurrentTimeBeforeCrumble()
         {
-            ((OptionsProvider)EntryPointBase.Options).СurrentTimeToCrumble = _currentTimeBeforeCrumble;
+            ((OptionsProvider)EntryPointBase.Options).CurrentTimeToCrumble = _currentTimeBeforeCrumble;
             // The event name embeds the seconds, for example "time_was_set_to_20_s".
             FlurryAgent.Instance.logEvent("time_was_set_to_" + _currentTimeBeforeCrumble + "_s");
         }
