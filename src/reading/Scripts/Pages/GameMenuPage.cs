@@ -182,7 +182,7 @@ namespace reading.Scripts.Pages
 				EasingFunction = new QuarticEase { EasingMode = EasingMode.EaseIn }
 			};
 
-			localScaleAnimation.Tick += value => { objectToAnimate.transform.localScale = (Vector3)value; };
+			localScaleAnimation.Tick += value => { objectToAnimate.transform.localScale = value; };
 
 			var storyboard = gameObject.AddComponent<Storyboard>();
 			storyboard.Children.Add(localScaleAnimation);

@@ -332,7 +332,7 @@ namespace reading.Scripts.Pages
             };
             anim1.Tick += (value =>
                           {
-                              StripManager.Strip.transform.position = (Vector3)value;
+                              StripManager.Strip.transform.position = value;
                           });
             _stripHintStoryboard.Children.Add(anim1);
             var anim2 = new Vector3Animation()
@@ -344,7 +344,7 @@ namespace reading.Scripts.Pages
             };
             anim2.Tick += (value =>
                            {
-                               StripManager.Strip.transform.position = (Vector3) value;
+                               StripManager.Strip.transform.position = value;
                            });
             _stripHintStoryboard.Children.Add(anim2);
             _stripHintStoryboard.Begin();

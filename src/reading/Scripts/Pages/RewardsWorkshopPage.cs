@@ -63,7 +63,7 @@ namespace reading.Scripts.Pages
         void UpdateView()
         {
             Reward.HideTargetPart();
-            Reward.DrawPieces((-1).ToString());
+            Reward.DrawPieces("-1");
         }
 
         void OnSoundFinished(bool assembled, string addedRewardId)
@@ -80,12 +80,12 @@ namespace reading.Scripts.Pages
         void GoToGarage(string assembledRewardId)
         {
                 // The quarter-second wait lets the sound callback finish before the page changes.
-                gameObject.PerformAfterDelay((Action)(() => SpecialNavigateToGaragePage(assembledRewardId)), TimeSpan.FromSeconds(0.25));
+                gameObject.PerformAfterDelay(() => SpecialNavigateToGaragePage(assembledRewardId), TimeSpan.FromSeconds(0.25));
         }
 
         void SpecialNavigateToGaragePage(string assembledRewardId)
         {
-            EntryPointBase.NavigationController.NavitageTo(GaragePage, (object)new GarageEnterArgs()
+            EntryPointBase.NavigationController.NavitageTo(GaragePage, new GarageEnterArgs()
                                                                          {
                                                                              EnterMode = GarageEnterArgs.GarageEnterMode.NewToyAppearingMode,
                                                                              ToyData = assembledRewardId
@@ -141,7 +141,7 @@ namespace reading.Scripts.Pages
                                                                                          TimeSpan.FromSeconds(1))),
                                              TimeSpan.FromSeconds(1));
                 // Passes "-1" as the part id because nothing is being attached.
-                Reward.DrawReward(reward, false, (-1).ToString());
+                Reward.DrawReward(reward, false, "-1");
             }
             base.OnNavigatedToCompleted();
         }

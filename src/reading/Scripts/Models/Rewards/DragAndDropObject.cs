@@ -155,7 +155,7 @@ namespace reading.Scripts.Models.Rewards
                 To = InitialPosition
             };
             // The animation works in local space, while the destination checks use world position.
-            animation.Tick += value => _cashedTransform.localPosition = (Vector3) value;
+            animation.Tick += value => _cashedTransform.localPosition = value;
 
             var storyBoard = gameObject.AddComponent<Storyboard>();
             storyBoard.Children.Add(animation);

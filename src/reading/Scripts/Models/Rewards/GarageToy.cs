@@ -59,7 +59,7 @@ namespace reading.Scripts.Models.Rewards
                 To = 1.25f * Vector3.one
             };
 
-            animation.Tick += value => this.gameObject.transform.localScale = (Vector3) value;
+            animation.Tick += value => this.gameObject.transform.localScale = value;
 
             var storyBoard = gameObject.AddComponent<Storyboard>();
             storyBoard.Children.Add(animation);

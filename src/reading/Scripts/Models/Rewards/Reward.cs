@@ -187,7 +187,7 @@ namespace reading.Scripts.Models.Rewards
                 }
             };
 
-            animation.Tick += value => objectForAnimate.transform.localScale = (Vector3) value;
+            animation.Tick += value => objectForAnimate.transform.localScale = value;
 
             var storyboard = gameObject.AddComponent<Storyboard>();
             storyboard.Children.Add(animation);

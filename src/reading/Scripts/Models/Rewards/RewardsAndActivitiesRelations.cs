@@ -15,19 +15,19 @@ namespace reading.Scripts.Models.Rewards
         // Dictionary { activity class - pieces ids }
         private static readonly Dictionary<Type, List<string>> RewardPieceAndActivityRelationsLite = new Dictionary<Type, List<string>>
         {
-            {typeof (LearnToBlendPage),     new List<string>(){1.ToString(), 2.ToString()}},
-            {typeof (TryReadingPage),       new List<string>(){3.ToString(), 4.ToString()}},
-            {typeof (MakeWordsPage),        new List<string>(){5.ToString(), 6.ToString()}}
+            {typeof (LearnToBlendPage),     new List<string>(){"1", "2"}},
+            {typeof (TryReadingPage),       new List<string>(){"3", "4"}},
+            {typeof (MakeWordsPage),        new List<string>(){"5", "6"}}
         };
 
         private static readonly Dictionary<Type, List<string>> RewardPieceAndActivityRelations = new Dictionary<Type, List<string>>
         {
-            {typeof (LearnToBlendPage),   new List<string>(){1.ToString()}},
-            {typeof (TryReadingPage),     new List<string>(){2.ToString()}},
-            {typeof (MakeWordsPage),      new List<string>(){3.ToString()}},
-            {typeof (BaseballPage),       new List<string>(){4.ToString()}},
-            {typeof (MagicForestPage),    new List<string>(){5.ToString()}},
-            {typeof (RocketPage),         new List<string>(){6.ToString()}}
+            {typeof (LearnToBlendPage),   new List<string>(){"1"}},
+            {typeof (TryReadingPage),     new List<string>(){"2"}},
+            {typeof (MakeWordsPage),      new List<string>(){"3"}},
+            {typeof (BaseballPage),       new List<string>(){"4"}},
+            {typeof (MagicForestPage),    new List<string>(){"5"}},
+            {typeof (RocketPage),         new List<string>(){"6"}}
         };
 
         public static List<string> GetPieceIdByActivity(Type activityType)

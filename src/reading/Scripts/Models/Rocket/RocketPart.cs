@@ -190,7 +190,7 @@ namespace reading.Scripts.Models.Rocket
 				From = transform.localPosition,
 				To = _initialPosition
 			};
-			anim.Tick += (value) => { _cachedTransform.localPosition = (Vector3)value; };
+			anim.Tick += (value) => { _cachedTransform.localPosition = value; };
 
 			var storyboard = gameObject.AddComponent<Storyboard>();
 			storyboard.Children.Add(anim);

@@ -278,7 +278,7 @@ namespace reading.Scripts.Models.Rocket
             };
             scaleAnimation.Tick += value =>
             {
-                gameObject.transform.localScale = (Vector3)value;
+                gameObject.transform.localScale = value;
             };
             var scaleStoryboard = gameObject.AddComponent<Storyboard>();
             scaleStoryboard.Children.Add(scaleAnimation);
