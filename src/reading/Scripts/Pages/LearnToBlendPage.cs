@@ -517,8 +517,8 @@ namespace reading.Scripts.Pages
                     SoundEffectOnMoving = WalkWithoutShoesSound,
                     IsAudioClipLooped = true,
                     HintVoiceName = "act1/hint_tapOnWalkingStick",
-                    AnimationDuration = 6000,
-                    AnimationName = "PlaySlow",
+                    AnimationDuration = Turtle.TurtleSlowAnimationDuration,
+                    AnimationName = Turtle.TurtleSlowAnimationName,
                     SayLettersSeparated = true,
                     BridgeCrossedAction = () =>
                     {
@@ -553,8 +553,8 @@ namespace reading.Scripts.Pages
                     SoundEffectOnMoving = WalkInShoesSound,
                     IsAudioClipLooped = true,
                     HintVoiceName = "act1/Hint_tapOnTheSneakers",
-                    AnimationDuration = 3250,
-                    AnimationName = "PlayNormal",
+                    AnimationDuration = Turtle.TurtleNormalAnimationDuration,
+                    AnimationName = Turtle.TurtleNormalAnimationName,
                     SayLettersSeparated = true,
                     BridgeCrossedAction = () =>
                     {
@@ -586,8 +586,8 @@ namespace reading.Scripts.Pages
                     SoundEffectOnMoving = ScateboardingSound,
                     IsAudioClipLooped = false,
                     HintVoiceName = "act1/hint_tapOnSkateboard",
-                    AnimationDuration = 1800,
-                    AnimationName = "PlayFast",
+                    AnimationDuration = Turtle.TurtleFastAnimationDuration,
+                    AnimationName = Turtle.TurtleFastAnimationName,
                     SayLettersSeparated = false,
                     BridgeCrossedAction = () =>
                     {

@@ -328,7 +328,7 @@ namespace reading.Scripts.Pages
                 Duration = TimeSpan.FromSeconds(0.9),
                 From = StripManager.Strip.transform.position,
                 To = StripManager.Strip.transform.position - shift,
-                BeginTime=TimeSpan.FromSeconds(-0.6666666666666666),
+                BeginTime=TimeSpan.FromSeconds(-2.0/3.0),
             };
             anim1.Tick += (value =>
                           {
@@ -340,7 +340,7 @@ namespace reading.Scripts.Pages
                 Duration = TimeSpan.FromSeconds(0.3),
                 From = StripManager.Strip.transform.position - shift,
                 To = StripManager.Strip.transform.position,
-                BeginTime=TimeSpan.FromSeconds(-1.6666666666666665),
+                BeginTime=TimeSpan.FromSeconds(-2.0/3.0 - 1),
             };
             anim2.Tick += (value =>
                            {

@@ -441,7 +441,7 @@ namespace reading.Scripts.Models.Rocket
 
 				// Three letters end the timed phase: counts a success, stops the timer and lets
 				// parts be dragged.
-				if (_rocketPartsHavePrefixesCount == 3)
+				if (_rocketPartsHavePrefixesCount == PartsInRocketCount)
 				{
 					Application.MediaPlayer.DeferredSoundPlay("act6/act6_intro4", 1800);
 
