@@ -38,8 +38,7 @@ namespace reading.Scripts.Pages
 			Application.MediaPlayer.MakeBackgroundMusicQuiet();
 
 			ScoreboardLabel.fontSize = ScoreboardLabel.height;
-			var passedLevels = PassedLevelsCount;
-			ScoreboardLabel.text = passedLevels.ToString();
+			ScoreboardLabel.text = PassedLevelsCount.ToString();
 		}
 
 		public override void OnNavigatedToCompleted()
@@ -147,8 +146,7 @@ namespace reading.Scripts.Pages
 					MakeNavigationButtonGray();
 				}
 
-				var passedLevels = PassedLevelsCount;
-				ScoreboardLabel.text = passedLevels.ToString();
+				ScoreboardLabel.text = PassedLevelsCount.ToString();
 				// A new target word is drawn before the cheering plays, so NextStep voices the new
 				// word.
 				_dataSource.GenerateWordTask();

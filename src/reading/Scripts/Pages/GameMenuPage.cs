@@ -142,9 +142,7 @@ namespace reading.Scripts.Pages
 			var coefficientK = (portraitOffset - landscapeWidescreenOffset)/(portraitLandscapeRatio - landscapeWideScreenRatio);
 			var coefficientB = portraitOffset - coefficientK*portraitLandscapeRatio;
 
-			var autoOffset = (float)(coefficientK*Camera.main.aspect + coefficientB);
-
-			return autoOffset;
+			return (float)(coefficientK*Camera.main.aspect + coefficientB);
 		}
 
 		private void MakeGarageButtonVisibleIfNeed()

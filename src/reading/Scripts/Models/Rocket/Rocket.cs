@@ -351,8 +351,7 @@ namespace reading.Scripts.Models.Rocket
 			foreach (UITexture crumblePart in CrumbleParts)
 			{
 				// Crumble pieces stay invisible until the animation calls CrumblesHasAppeared.
-				Color color = new Color(1, 1, 1, 0);
-				crumblePart.color = color;
+				crumblePart.color = new Color(1, 1, 1, 0);
 			}
 
 			CrumbleAnimationPlay(true);
@@ -369,8 +368,7 @@ namespace reading.Scripts.Models.Rocket
 			Application.MediaPlayer.StopSoundEffect(EngineWorkingSound);
 			foreach (UITexture crumblePart in CrumbleParts)
 			{
-				Color color = new Color(1, 1, 1, 1);
-				crumblePart.color = color;
+				crumblePart.color = new Color(1, 1, 1, 1);
 				crumblePart.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
 				// The anchor is turned off so it does not pin the pieces while physics moves them.
 				crumblePart.GetComponent<UIAnchor>().enabled = false;
