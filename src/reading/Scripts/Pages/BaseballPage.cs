@@ -195,11 +195,11 @@ namespace reading.Scripts.Pages
 			}
 		}
 
-		private void VoiceIntroductionToFind(TimeSpan delayMillisec, Action onComplete)
+		private void VoiceIntroductionToFind(TimeSpan delay, Action onComplete)
 		{
 			Debug.Log("Word To Find: " + _dataSource.RightWord);
 
-			Application.MediaPlayer.PlaySoundsLine(delayMillisec, onComplete,
+			Application.MediaPlayer.PlaySoundsLine(delay, onComplete,
 			                                       SoundName.BaseballIntroVoicesToFindSequence[_voiceToFindIndex],
 			                                       "shared/act4_5_6_word_" + _dataSource.RightWord);
 
@@ -211,9 +211,9 @@ namespace reading.Scripts.Pages
 			}
 		}
 
-		private void VoiceReminderToFind(TimeSpan delayMillisec, Action onComplete)
+		private void VoiceReminderToFind(TimeSpan delay, Action onComplete)
 		{
-			Application.MediaPlayer.PlaySoundsLine(delayMillisec, () =>
+			Application.MediaPlayer.PlaySoundsLine(delay, () =>
 			{
 				if(onComplete != null) onComplete();
 			},

@@ -323,30 +323,30 @@ namespace reading.Scripts.Pages
             // next to it.
             _stripHintStoryboard = gameObject.AddComponent<Storyboard>();
             var shift=new Vector3(0.5f, 0f);
-            var anim1 = new Vector3Animation()
+            var shiftAnimation = new Vector3Animation()
             {
                 Duration = TimeSpan.FromSeconds(0.9),
                 From = StripManager.Strip.transform.position,
                 To = StripManager.Strip.transform.position - shift,
                 BeginTime=TimeSpan.FromSeconds(-2.0/3.0),
             };
-            anim1.Tick += (value =>
+            shiftAnimation.Tick += (value =>
                           {
                               StripManager.Strip.transform.position = value;
                           });
-            _stripHintStoryboard.Children.Add(anim1);
-            var anim2 = new Vector3Animation()
+            _stripHintStoryboard.Children.Add(shiftAnimation);
+            var shiftBackAnimation = new Vector3Animation()
             {
                 Duration = TimeSpan.FromSeconds(0.3),
                 From = StripManager.Strip.transform.position - shift,
                 To = StripManager.Strip.transform.position,
                 BeginTime=TimeSpan.FromSeconds(-2.0/3.0 - 1),
             };
-            anim2.Tick += (value =>
+            shiftBackAnimation.Tick += (value =>
                            {
                                StripManager.Strip.transform.position = value;
                            });
-            _stripHintStoryboard.Children.Add(anim2);
+            _stripHintStoryboard.Children.Add(shiftBackAnimation);
             _stripHintStoryboard.Begin();
         }
         private void StopStripScrolling()

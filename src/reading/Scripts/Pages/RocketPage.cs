@@ -320,10 +320,10 @@ namespace reading.Scripts.Pages
 			// are placed or if no part matches, so this runs only while some letter is unplaced.
 			_tutorialLetter = ConstructorsPanelLetters.First(l => l.gameObject.activeSelf);
 			var fromPosition = _tutorialLetter.gameObject.transform.position;
-			var sufferPartForAnimal = Rocket.Parts.First(part => MatchPrefixSuffix(_tutorialLetter.Letter, part.Word));
+			var matchingPart = Rocket.Parts.First(part => MatchPrefixSuffix(_tutorialLetter.Letter, part.Word));
 			// The hand stops at 70% of the way, short of the part, so the hint never attaches the
 			// letter.
-			var targetPosition = _tutorialLetter.gameObject.transform.position + (sufferPartForAnimal.transform.position - _tutorialLetter.gameObject.transform.position)*0.7f;
+			var targetPosition = _tutorialLetter.gameObject.transform.position + (matchingPart.transform.position - _tutorialLetter.gameObject.transform.position)*0.7f;
 			HintHand.Stopped = () =>
 			{
 				_tutorialLetter = null;

@@ -79,16 +79,16 @@ namespace reading.Scripts.Models.MagicForest
         private void AnimateAlphaWord(string word, float @from, float to, TimeSpan beginTimeForOutline, Action onComplete)
         {
             WordLabel.text = WordColor + word;
-            var wordStoryboard1 = new DoubleAnimation
+            var wordAnimation = new DoubleAnimation
                 {
                     Duration = TimeSpan.FromMilliseconds(700),
                     From = @from,
                     To = to
                 };
 
-            wordStoryboard1.Tick += value => WordLabel.alpha = (float)value;
+            wordAnimation.Tick += value => WordLabel.alpha = (float)value;
 
-            var wordStoryboard2 = new DoubleAnimation
+            var outlineAnimation = new DoubleAnimation
             {
                 Duration = TimeSpan.FromMilliseconds(500),
                 From = @from,
@@ -96,7 +96,7 @@ namespace reading.Scripts.Models.MagicForest
                 BeginTime = beginTimeForOutline
             };
 
-            wordStoryboard2.Tick += value => WordLabel.effectColor = new Color(1f, 1f, 1f, (float)value);
+            outlineAnimation.Tick += value => WordLabel.effectColor = new Color(1f, 1f, 1f, (float)value);
 
             // Only one word storyboard may run at a time, otherwise two fades would fight over the
             // alpha.
@@ -104,8 +104,8 @@ namespace reading.Scripts.Models.MagicForest
                 Destroy(_wordStoryboard);
 
             _wordStoryboard = gameObject.AddComponent<Storyboard>();
-            _wordStoryboard.Children.Add(wordStoryboard1);
-            _wordStoryboard.Children.Add(wordStoryboard2);
+            _wordStoryboard.Children.Add(wordAnimation);
+            _wordStoryboard.Children.Add(outlineAnimation);
             // onComplete may be null; hiding passes null.
             _wordStoryboard.Completed += (sender, args) =>
             {

@@ -157,7 +157,7 @@ namespace reading.Scripts.Models.MakeWords
             _animationRun = true;
             var storyboard = gameObject.AddComponent<Storyboard>();
 
-            var a1 = new DoubleAnimation
+            var push = new DoubleAnimation
             {
                 From = AngleY,
                 To = AngleY + 30,
@@ -165,11 +165,11 @@ namespace reading.Scripts.Models.MakeWords
                 BeginTime = TimeSpan.FromSeconds(-2.0/3.0)
             };
 
-            a1.Tick += value => { AngleY = (float) value; };
-            storyboard.Children.Add(a1);
+            push.Tick += value => { AngleY = (float) value; };
+            storyboard.Children.Add(push);
 
 
-            var a2 = new DoubleAnimation
+            var swingBack = new DoubleAnimation
             {
                 From = AngleY + 30,
                 To = AngleY,
@@ -177,8 +177,8 @@ namespace reading.Scripts.Models.MakeWords
                 BeginTime = TimeSpan.FromSeconds(-2.0 / 3.0 - 0.5)
             };
 
-            a2.Tick += value => { AngleY = (float)value; };
-            storyboard.Children.Add(a2);
+            swingBack.Tick += value => { AngleY = (float)value; };
+            storyboard.Children.Add(swingBack);
                 
             storyboard.Completed += (sender, args) => {
                 _animationRun = false;
@@ -298,24 +298,24 @@ namespace reading.Scripts.Models.MakeWords
             Debug.Log("FromX:" + fromAngleX + " toX:" + toAngleX + " fromY:" + fromAngleY + " toY:" + toAngleY);
             var storyboard = gameObject.AddComponent<Storyboard>();
            
-            var durationToRotateByY = TimeSpan.FromMilliseconds(durationMilisec);
-            var a1 = new DoubleAnimation
+            var duration = TimeSpan.FromMilliseconds(durationMilisec);
+            var rotationX = new DoubleAnimation
             {
                 From = fromAngleX,
                 To = toAngleX,
-                Duration = durationToRotateByY
+                Duration = duration
             };
-            a1.Tick += value => { AngleX = (float) value; };
-            storyboard.Children.Add(a1);
+            rotationX.Tick += value => { AngleX = (float) value; };
+            storyboard.Children.Add(rotationX);
 
-            var b1 = new DoubleAnimation
+            var rotationY = new DoubleAnimation
             {
                 From = fromAngleY,
                 To = toAngleY,
-                Duration = durationToRotateByY
+                Duration = duration
             };
-            b1.Tick += value => { AngleY = (float) value; };
-            storyboard.Children.Add(b1);
+            rotationY.Tick += value => { AngleY = (float) value; };
+            storyboard.Children.Add(rotationY);
 
 
             storyboard.Completed += (sender, args) => {

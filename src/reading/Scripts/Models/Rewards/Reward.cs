@@ -207,11 +207,11 @@ namespace reading.Scripts.Models.Rewards
 
             // The piece's slot is its destination (it starts at its InitialPosition); Update then
             // keeps the destination on that same slot.
-            var initPosition = PlacesParts[_currentReward.Parts.IndexOf(currentRewardPart)].transform.position;
+            var destinationPoint = PlacesParts[_currentReward.Parts.IndexOf(currentRewardPart)].transform.position;
 
             var scaleCoeff = Background.gameObject.transform.localScale.x;
             _targetPartTexture = EntryPointBase.ResourcesLoader.Load<Texture2D>("Images/_RewWorkshop/Reward" + _currentReward.Id + "/" + currentRewardPart.ImageName);
-            TargetPart.InitWithImage(_targetPartTexture, scaleCoeff, initPosition);
+            TargetPart.InitWithImage(_targetPartTexture, scaleCoeff, destinationPoint);
             AnimateZoom(TargetPart.gameObject, new Vector3(1f, 1f), () =>
             {
                 // The collider stays off until the zoom finishes, so the child cannot grab the

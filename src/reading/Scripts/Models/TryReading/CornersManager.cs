@@ -55,8 +55,8 @@ namespace reading.Scripts.Models.TryReading
             {
                 var animalIndex = Array.IndexOf(CornerButtons, cornerButton);
                 cornerButton.Animal = animals[animalIndex];
-                var spriteName = cornerButton.transform.GetChild(0).GetComponent<UISprite>();
-                spriteName.spriteName = helmets ? animals[animalIndex].GetHelmetCaptionImageName() : animals[animalIndex].GetHeadImageName();
+                var sprite = cornerButton.transform.GetChild(0).GetComponent<UISprite>();
+                sprite.spriteName = helmets ? animals[animalIndex].GetHelmetCaptionImageName() : animals[animalIndex].GetHeadImageName();
             }
         }
 
@@ -80,7 +80,7 @@ namespace reading.Scripts.Models.TryReading
         public void AnimateAlphaCorners(float from, float to, int durationMsec, System.Action onCompleteAction)
         {
             var storyboard = gameObject.AddComponent<Storyboard>();
-            var panel = gameObject.GetComponent<UIWidget>();
+            var widget = gameObject.GetComponent<UIWidget>();
             var animation = new DoubleAnimation
             {
                 Duration = TimeSpan.FromMilliseconds(durationMsec),
@@ -89,7 +89,7 @@ namespace reading.Scripts.Models.TryReading
             };
             animation.Tick += value =>
             {
-                panel.alpha = (float)value;
+                widget.alpha = (float)value;
             };
             storyboard.Children.Add(animation);
             storyboard.Begin();

@@ -70,8 +70,8 @@ namespace reading.Scripts.Models.TryReading
         /// </summary>
         public override void SetTouchStatus(bool enableTouches)
         {
-            foreach (var value in Letters)
-                value.GetComponent<BoxCollider>().enabled = enableTouches;
+            foreach (var letter in Letters)
+                letter.GetComponent<BoxCollider>().enabled = enableTouches;
 
             base.SetTouchStatus(enableTouches);
         }
