@@ -383,8 +383,6 @@ namespace reading.Scripts.Models.Rocket
 		private void StartSmokeAnimation()
 		{
 			SmokeParticle.Play();
-			// A new Storyboard component is added on every crumble and removed once it completes.
-			var storyboard = gameObject.AddComponent<Storyboard>();
 			var animation = new DoubleAnimation()
 			{
 				Duration = TimeSpan.FromMilliseconds(3500),
@@ -394,7 +392,6 @@ namespace reading.Scripts.Models.Rocket
 				EasingFunction = new QuadraticEase { EasingMode = EasingMode.EaseOut }
 			};
 
-			storyboard.Children.Add(animation);
 			animation.Tick += (args) =>
 			{
 				float value = (float)args;
@@ -403,12 +400,8 @@ namespace reading.Scripts.Models.Rocket
 				SmokeParticle.startColor = new Color(value * 0.6f, value * 0.6f, value * 0.6f, value);
 			};
 
-			storyboard.Begin();
-			storyboard.Completed += (sender, args) =>
-			{
-				SmokeParticle.Stop();
-				Destroy(storyboard);
-			};
+			// A new Storyboard component is added on every crumble and removed once it completes.
+			Storyboard.Play(gameObject, animation, () => SmokeParticle.Stop());
 		}
 
 		public void AttachLetterToRocketPart(RocketPart rocketPart, string letter)

@@ -280,16 +280,7 @@ namespace reading.Scripts.Models.Rocket
             {
                 gameObject.transform.localScale = value;
             };
-            var scaleStoryboard = gameObject.AddComponent<Storyboard>();
-            scaleStoryboard.Children.Add(scaleAnimation);
-
-            scaleStoryboard.Completed += (sender, args) =>
-            {
-                Destroy(scaleStoryboard);
-                if (onComplete != null)
-                    onComplete.Invoke();
-            };
-            scaleStoryboard.Begin();
+            Storyboard.Play(gameObject, scaleAnimation, onComplete);
         }
     }
 }
